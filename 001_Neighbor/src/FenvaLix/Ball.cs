@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace FenvaLix
+{
+    public class Ball : MonoBehaviour
+    {
+        public List<SimpleShadow> shadows;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace FenvaLix
+{
+	public class InputRedirect : MonoBehaviour
+	{
+		public GameObject target;
+	}
+}
