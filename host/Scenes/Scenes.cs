@@ -1,5 +1,6 @@
 // The build's scene list, in build order: "Main" first, then the vignettes in SceneLoader_ma.SceneEnum order.
 // A scene whose builder has not landed yet is registered without one: loading it logs that it is not in the build.
+using System.Linq;
 using StandIn;
 
 namespace Host
@@ -10,7 +11,8 @@ namespace Host
 
         public static void Register()
         {
-            foreach (string name in Names) Engine.RegisterScene(name, null);
+            Engine.RegisterScene("Main", MainScene.Build);
+            foreach (string name in Names.Skip(1)) Engine.RegisterScene(name, null);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace StandIn
                 {
                     float alpha = g.color.a * CanvasGroup.Combined(g.transform).alpha;
                     Rect r = g.rectTransform.ScreenRect();
-                    bool onScreen = r.xMax > 0 && r.xMin < screen.width && r.yMax > 0 && r.yMin < screen.height;
+                    bool onScreen = r.xMax > 1 && r.xMin < screen.width - 1 && r.yMax > 1 && r.yMin < screen.height - 1;
                     if (!g.enabled || alpha < 0.01f || !onScreen) continue;
                     string at = " at (" + F(r.center.x) + ", " + F(r.center.y) + ") alpha " + A(alpha);
                     if (g is TMPro.TMP_Text tmp && !string.IsNullOrEmpty(tmp.text)) lines.Add("text " + Q(tmp.text) + at);

@@ -85,7 +85,12 @@ namespace UnityEngine
         public static void Log(object message) { Engine.Print("[log] " + message); }
         public static void LogWarning(object message) { Engine.Print("[warning] " + message); }
         public static void LogError(object message) { Engine.Print("[error] " + message); }
-        public static void LogException(Exception exception) { Engine.Print("[exception] " + exception); }
+        // The exception and the line it came from, without the whole stack.
+        public static void LogException(Exception exception)
+        {
+            string where = (exception.StackTrace ?? "").Split('\n')[0].Trim();
+            Engine.Print("[exception] " + exception.GetType().Name + ": " + exception.Message + (where != "" ? " (" + where + ")" : ""));
+        }
 
         // Editor drawing: nothing in a player.
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

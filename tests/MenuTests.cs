@@ -1,0 +1,212 @@
+using System;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests
+{
+    // The menu as the host starts it; a vignette scene stands in for the ones whose builders come later.
+    static MenuManager_ma Start(Action<MenuManager_ma> scene = null)
+    {
+        Engine.Reset(3);
+        Engine.RegisterScene("Main", () =>
+        {
+            Host.MainScene.Build();
+            scene?.Invoke(UnityEngine.Object.FindObjectOfType<MenuManager_ma>());
+        });
+        Engine.RegisterScene("FenvaLix", () => new GameObject("vignette").AddComponent<Camera>());
+        SceneManager.LoadScene("Main");
+        Engine.Run(0.1f);
+        return UnityEngine.Object.FindObjectOfType<MenuManager_ma>();
+    }
+
+    static string Seen() { return StandIn.Screen.Describe(); }
+
+    static void Key(KeyCode key, float thenWait)
+    {
+        Devices.SetKey(key, true);
+        Engine.Step();
+        Devices.SetKey(key, false);
+        Engine.Run(thenWait);
+    }
+
+    static Vector2 Centre(Component ui)
+    {
+        Vector3[] c = new Vector3[4];
+        ((RectTransform)ui.transform).GetWorldCorners(c);
+        return (c[0] + c[2]) / 2;
+    }
+
+    static void Click(Button button)
+    {
+        Vector2 at = Centre(button);
+        Devices.SetMouse(at.x, at.y);
+        Devices.SetButton(0, true);
+        Engine.Step();
+        Devices.SetButton(0, false);
+        Engine.Step();
+    }
+
+    static MenuManager_ma Launched()
+    {
+        MenuManager_ma menu = Start();
+        Key(KeyCode.RightArrow, 5);
+        Key(KeyCode.Return, 4);
+        return menu;
+    }
+
+    [Fact]
+    public void ArrowKeysAndASwipeBrowseThePosters()
+    {
+        Start();
+        Assert.Contains("text \"Anthology\"", Seen());
+
+        Key(KeyCode.RightArrow, 5);
+        Assert.Contains("text \"FenvaLix\"", Seen());
+        Assert.Contains("text \"1/5\"", Seen());
+
+        Devices.SetTouch(0, 1500, 500);
+        Engine.Step();
+        for (int x = 1450; x >= 900; x -= 50)
+        {
+            Devices.SetTouch(0, x, 500);
+            Engine.Step();
+        }
+        Devices.LiftTouch(0);
+        Engine.Run(5);
+        Assert.Contains("text \"LOCK\"", Seen());
+        Assert.DoesNotContain("text \"FenvaLix\"", Seen());
+    }
+
+    [Fact]
+    public void PostersSpeakTheSavedLanguage()
+    {
+        Start(menu => PlayerPrefs.SetInt("CurrentLanguage_ma", (int)SystemLanguage.Italian));
+        Assert.Contains("text \"Antologia\"", Seen());
+        Key(KeyCode.RightArrow, 5);
+        Assert.Contains("text \"del gruppo FenvaLix\"", Seen());
+    }
+
+    [Fact]
+    public void PlayLoadsTheVignetteOnTopOfTheMenu()
+    {
+        MenuManager_ma menu = Launched();
+        Assert.Equal("FenvaLix", SceneManager.GetActiveScene().name);
+        Assert.Equal(2, SceneManager.sceneCount);
+        Assert.False(GameObject.Find("MenuCamera").GetComponent<AudioListener>().enabled);
+        Assert.Contains("image PauseButton sprite pause", Seen());
+        Engine.Run(5);
+        Assert.DoesNotContain("image WhiteBackground", Seen());
+    }
+
+    [Fact]
+    public void ALockedVignetteShowsItsDateAndDoesNotLoad()
+    {
+        Start(menu => menu.unlockInfo[(int)VignetteIdEnum.FenvaLix].unlockTime = "2999-06-02");
+        Key(KeyCode.RightArrow, 5);
+        Assert.Contains("text \"Coming June 2nd\"", Seen());
+        Assert.DoesNotContain("PlayButton", Seen());
+
+        Key(KeyCode.Return, 4);
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, SceneManager.sceneCount);
+    }
+
+    [Fact]
+    public void EscapePausesAndResumeGoesOn()
+    {
+        MenuManager_ma menu = Launched();
+        Key(KeyCode.Escape, 0.1f);
+        Assert.True(MenuManager_ma.isPaused);
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(AudioListener.pause);
+        string seen = Seen();
+        foreach (string entry in new[] { "Menu", "Resume", "Language: English", "Audio on", "Back to the posters", "Credits", "Website", "Drag the cords, handles and strings with a finger or the mouse." })
+            Assert.Contains("text \"" + entry + "\"", seen);
+
+        Click(menu.resumeButton);
+        Assert.False(MenuManager_ma.isPaused);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(AudioListener.pause);
+        Assert.DoesNotContain("text \"Resume\"", Seen());
+    }
+
+    [Fact]
+    public void PauseEntriesSwitchAudioShowCreditsAndOpenTheWebsite()
+    {
+        MenuManager_ma menu = Launched();
+        Click(menu.pauseButton);
+        Click(menu.audioButton);
+        Assert.Equal(0, AudioListener.volume);
+        Assert.Contains("text \"Audio off\"", Seen());
+
+        Click(menu.creditsButton);
+        Assert.Contains("text \"FenvaLix: design, code, sounds and drawings by the FenvaLix team.\"", Seen());
+
+        Click(menu.websiteButton);
+        Assert.Contains("[open-url] http://www.museum.example/fenvalix/", Engine.Log);
+    }
+
+    [Fact]
+    public void ReturnUnloadsTheVignetteAndBringsThePostersBack()
+    {
+        MenuManager_ma menu = Launched();
+        Time.timeScale = 0.5f;
+        Key(KeyCode.Escape, 0.1f);
+        Click(menu.returnButton);
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.Null(GameObject.Find("vignette"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(MenuManager_ma.isPaused);
+        Assert.True(GameObject.Find("MenuCamera").GetComponent<AudioListener>().enabled);
+
+        Engine.Run(8);
+        Assert.Contains("text \"FenvaLix\"", Seen());
+        Assert.Contains("image PlayButton(Clone) sprite play", Seen());
+    }
+
+    [Fact]
+    public void LanguageSwitchIsSavedAndRetextsThePosters()
+    {
+        MenuManager_ma menu = Launched();
+        Click(menu.pauseButton);
+        Click(menu.languageButton);
+        Assert.Equal((int)SystemLanguage.Italian, PlayerPrefs.GetInt("CurrentLanguage_ma"));
+        Assert.Contains("text \"Riprendi\"", Seen());
+
+        Click(menu.returnButton);
+        Engine.Run(8);
+        Assert.Contains("text \"del gruppo FenvaLix\"", Seen());
+    }
+
+    [Fact]
+    public void TappingTheCreditsLogoOpensTheMuseumSite()
+    {
+        Start();
+        Key(KeyCode.LeftArrow, 5);
+        Image logo = UnityEngine.Object.FindObjectsOfType<Image>().First(i => i.name == "LogoLanbevia" && Centre(i).x > 0 && Centre(i).x < 1920);
+        Vector2 at = Centre(logo);
+        Devices.SetTouch(0, at.x, at.y);
+        Engine.Step();
+        Devices.LiftTouch(0);
+        Engine.Step();
+        Assert.Contains("[open-url] http://www.museum.example/en/", Engine.Log);
+    }
+
+    [Fact]
+    public void TalveRiaGradesColourOnlyAtHighQuality()
+    {
+        foreach (var (quality, blend) in new[] { (Quality_ma.HIGH, 0.2f), (Quality_ma.MEDIUM, 0f) })
+        {
+            Start(menu => menu.quality = quality);
+            GameObject camera = new GameObject("talveRia Camera");
+            AmplifyColorEffect effect = camera.AddComponent<AmplifyColorEffect>();
+            camera.AddComponent<TalveRiaQuality_ma>();
+            Engine.Step();
+            Assert.Equal(blend, effect.BlendAmount);
+        }
+    }
+}
