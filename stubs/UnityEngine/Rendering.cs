@@ -79,6 +79,15 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
         Material[] shared = new Material[0];
         [NonSerialized] bool instanced;
+        [NonSerialized] Dictionary<string, object> block = new Dictionary<string, object>();
+
+        public void GetPropertyBlock(MaterialPropertyBlock dest)
+        {
+            dest.values.Clear();
+            foreach (var p in block) dest.values[p.Key] = p.Value;
+        }
+
+        public void SetPropertyBlock(MaterialPropertyBlock properties) { block = new Dictionary<string, object>(properties.values); }
 
         public Material[] sharedMaterials
         {
@@ -123,11 +132,62 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
+    // Vertices with their colours and uv channels, and a triangle list per submesh.
     public sealed class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int vertexCount { get { return vertices.Length; } }
+        Vector3[] verts = new Vector3[0];
+        readonly List<int[]> submeshes = new List<int[]> { new int[0] };
+        internal readonly Dictionary<int, object> uvChannels = new Dictionary<int, object>();
+        internal Color[] colorArray = new Color[0];
+
+        public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
+        public int vertexCount { get { return verts.Length; } }
+
+        public int subMeshCount
+        {
+            get { return submeshes.Count; }
+            set
+            {
+                while (submeshes.Count < value) submeshes.Add(new int[0]);
+                if (submeshes.Count > value) submeshes.RemoveRange(value, submeshes.Count - value);
+            }
+        }
+
+        public void Clear()
+        {
+            verts = new Vector3[0];
+            colorArray = new Color[0];
+            uvChannels.Clear();
+            submeshes.Clear();
+            submeshes.Add(new int[0]);
+        }
+
         public void MarkDynamic() { }
+        public void SetVertices(List<Vector3> inVertices) { verts = inVertices.ToArray(); }
+        public void SetColors(List<Color> inColors) { colorArray = inColors.ToArray(); }
+        public void SetUVs(int channel, List<Vector2> uvs) { uvChannels[channel] = uvs.ToArray(); }
+        public void SetUVs(int channel, List<Vector3> uvs) { uvChannels[channel] = uvs.ToArray(); }
+        public void SetUVs(int channel, List<Vector4> uvs) { uvChannels[channel] = uvs.ToArray(); }
+
+        public void SetTriangles(List<int> triangles, int submesh)
+        {
+            if (submesh >= submeshes.Count) subMeshCount = submesh + 1;
+            submeshes[submesh] = triangles.ToArray();
+        }
+
+        public int[] GetTriangles(int submesh) { return (int[])submeshes[submesh].Clone(); }
+    }
+
+    // Named shader values for one renderer, on top of its materials.
+    public sealed class MaterialPropertyBlock
+    {
+        internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        public void Clear() { values.Clear(); }
+        public void SetFloat(string name, float value) { values[name] = value; }
+        public void SetVector(string name, Vector4 value) { values[name] = value; }
+        public void SetMatrix(string name, Matrix4x4 value) { values[name] = value; }
+        public void SetTexture(string name, Texture value) { values[name] = value; }
     }
 
     public sealed class MeshFilter : Component
