@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 public class MenuTests
 {
@@ -21,33 +22,6 @@ public class MenuTests
         SceneManager.LoadScene("Main");
         Engine.Run(0.1f);
         return UnityEngine.Object.FindObjectOfType<MenuManager_ma>();
-    }
-
-    static string Seen() { return StandIn.Screen.Describe(); }
-
-    static void Key(KeyCode key, float thenWait)
-    {
-        Devices.SetKey(key, true);
-        Engine.Step();
-        Devices.SetKey(key, false);
-        Engine.Run(thenWait);
-    }
-
-    static Vector2 Centre(Component ui)
-    {
-        Vector3[] c = new Vector3[4];
-        ((RectTransform)ui.transform).GetWorldCorners(c);
-        return (c[0] + c[2]) / 2;
-    }
-
-    static void Click(Button button)
-    {
-        Vector2 at = Centre(button);
-        Devices.SetMouse(at.x, at.y);
-        Devices.SetButton(0, true);
-        Engine.Step();
-        Devices.SetButton(0, false);
-        Engine.Step();
     }
 
     static MenuManager_ma Launched()

@@ -4,7 +4,8 @@
  * additive load starts when PosterManager_ma asks for it, activation is released once the posters'
  * loading animation is over and the load has reached 0.9, then LoadedVignetteEvent is raised. While a
  * vignette runs, the pause button or Escape pauses it and shows the menu entries; RETURN (or the end of
- * the vignette) unloads it, puts the time scale back and raises UnloadVignetteEvent.
+ * the vignette, FenvaLix's Game.OnGameEnded) unloads it, puts the time scale back and raises
+ * UnloadVignetteEvent.
  */
 using System;
 using System.Collections.Generic;
@@ -66,6 +67,13 @@ public class MenuManager_ma : MonoBehaviour
 
         // columns 1 and 2 of the strings file: English and Italian
         parseTranslation(new int[] { 1, 2 });
+
+        FenvaLix.Game.OnGameEnded += VignetteEnded;
+    }
+
+    void OnDestroy()
+    {
+        FenvaLix.Game.OnGameEnded -= VignetteEnded;
     }
 
     void Start()
@@ -151,6 +159,15 @@ public class MenuManager_ma : MonoBehaviour
         vignettePostfix = postfix;
         sceneLoader.LoadAsyncScene(sceneId);
         isLoading = true;
+    }
+
+    /// <summary>
+    /// The vignette's own code is still running when it ends, so the unload waits until it returns.
+    /// </summary>
+    private void VignetteEnded()
+    {
+        if (isRunning)
+            Invoke("ReturnToPosters", 0.0f);
     }
 
     private void ReturnToPosters()

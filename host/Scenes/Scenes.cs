@@ -12,7 +12,8 @@ namespace Host
         public static void Register()
         {
             Engine.RegisterScene("Main", MainScene.Build);
-            foreach (string name in Names.Skip(1)) Engine.RegisterScene(name, null);
+            Engine.RegisterScene("FenvaLix", FenvaLixScene.Build);
+            foreach (string name in Names.Skip(2)) Engine.RegisterScene(name, null);
         }
     }
 }

@@ -31,6 +31,8 @@ namespace StandIn
             foreach (GameObject g in World.objects.ToList()) g.destroyed = true;
             World.Clear();
             Loop.Clear();
+            Physics2DWorld.Clear();
+            LeanTween.Clear();
             Input.Clear();
             Devices.Clear();
             scenes.Clear();

@@ -25,10 +25,6 @@ namespace StandIn
         static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
         internal static readonly List<AsyncOperation> sceneOps = new List<AsyncOperation>();
 
-        // Hooks for the parts of the stand-in that act each frame (physics after FixedUpdate, audio clocks, drawing).
-        internal static event Action FixedStep;
-        internal static event Action FrameEnd;
-
         sealed class InvokeTimer
         {
             internal MonoBehaviour owner;
@@ -67,20 +63,20 @@ namespace StandIn
                 inFixed = true;
                 RunStarts();
                 Each("FixedUpdate");
-                FixedStep?.Invoke();
+                Physics2DWorld.Step(FixedDelta);
                 inFixed = false;
             }
             RunStarts();
             Each("Update");
             Resume(Wait.NextFrame);
             RunInvokes();
+            LeanTween.Update(deltaTime);
             foreach (AsyncOperation op in sceneOps.ToArray()) op.Advance();
             RunStarts();
             Each("LateUpdate");
             GUI.BeginFrame();
             Each("OnGUI");
             Resume(Wait.EndOfFrame);
-            FrameEnd?.Invoke();
             RunDestroys();
             foreach (AsyncOperation op in sceneOps.ToArray()) op.Complete();
         }

@@ -12,8 +12,17 @@ namespace StandIn
     public static class Screen
     {
         static string F(float v) { return Math.Round(v).ToString(CultureInfo.InvariantCulture); }
-        static string A(float v) { return Math.Round(v, 2).ToString(CultureInfo.InvariantCulture); }
+        static string A(float v) { return Math.Round(Mathf.Clamp01(v), 2).ToString(CultureInfo.InvariantCulture); }
         static string Q(string s) { return "\"" + (s ?? "").Replace("\n", "\\n") + "\""; }
+
+        // Where a renderer is drawn: its mesh's middle, or its object.
+        static Vector3 Centre(Renderer rd)
+        {
+            Mesh mesh = rd.GetComponent<MeshFilter>()?.mesh;
+            if (mesh == null || mesh.vertexCount == 0) return rd.transform.position;
+            Vector3[] v = mesh.vertices;
+            return rd.transform.TransformPoint((v.Aggregate(Vector3.Min) + v.Aggregate(Vector3.Max)) / 2);
+        }
 
         public static string Describe()
         {
@@ -41,7 +50,7 @@ namespace StandIn
                 }
                 else if (c is Renderer rd && rd.enabled && main != null)
                 {
-                    Vector3 v = main.WorldToViewportPoint(rd.transform.position);
+                    Vector3 v = main.WorldToViewportPoint(Centre(rd));
                     if (v.z <= 0 || v.x < 0 || v.x > 1 || v.y < 0 || v.y > 1) continue;
                     Vector3 s = main.ViewportToScreenPoint(v);
                     string at = " at (" + F(s.x) + ", " + F(s.y) + ")";
