@@ -364,11 +364,13 @@ namespace Host
             return slider;
         }
 
-        // A handle on a short cord that also runs on a verlet slider: at rest 0.1 along it, pulled down to 0.
+        // A handle on a short cord that also runs on a verlet slider: at rest 0.1 along it, pulled down to 0;
+        // the grab stays on the rail.
         static CordHandle SliderHandle(Transform parent, string name, Vector2 rest, out VerletSliderJoint slider)
         {
             CordHandle handle = CordWithHandle(parent, name + "Cord", rest + new Vector2(0, 0.4f), 3);
             handle.autoRelease = false;
+            handle.grabbable.boundsRect = new Rect(rest.x, rest.y - 0.3f, 0, 0.35f);
             VerletBody rail = Child(name + "Rail", parent, rest + new Vector2(0, -0.1f)).AddComponent<VerletBody>();
             rail.isPositionFixed = true;
             rail.isRotationFixed = true;
