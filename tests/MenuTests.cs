@@ -19,6 +19,7 @@ public class MenuTests
             scene?.Invoke(UnityEngine.Object.FindObjectOfType<MenuManager_ma>());
         });
         Engine.RegisterScene("FenvaLix", () => new GameObject("vignette").AddComponent<Camera>());
+        Engine.RegisterScene("TalveRia", Host.TalveRiaScene.Build);
         SceneManager.LoadScene("Main");
         Engine.Run(0.1f);
         return UnityEngine.Object.FindObjectOfType<MenuManager_ma>();
@@ -176,11 +177,10 @@ public class MenuTests
         foreach (var (quality, blend) in new[] { (Quality_ma.HIGH, 0.2f), (Quality_ma.MEDIUM, 0f) })
         {
             Start(menu => menu.quality = quality);
-            GameObject camera = new GameObject("talveRia Camera");
-            AmplifyColorEffect effect = camera.AddComponent<AmplifyColorEffect>();
-            camera.AddComponent<TalveRiaQuality_ma>();
-            Engine.Step();
-            Assert.Equal(blend, effect.BlendAmount);
+            for (int poster = 0; poster < 4; poster++)
+                Key(KeyCode.RightArrow, 0.1f);
+            Key(KeyCode.Return, 5);
+            Assert.Equal(blend, GameObject.Find("talveRia Camera").GetComponent<AmplifyColorEffect>().BlendAmount);
         }
     }
 }

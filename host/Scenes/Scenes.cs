@@ -13,7 +13,8 @@ namespace Host
         {
             Engine.RegisterScene("Main", MainScene.Build);
             Engine.RegisterScene("FenvaLix", FenvaLixScene.Build);
-            foreach (string name in Names.Skip(2)) Engine.RegisterScene(name, null);
+            Engine.RegisterScene("TalveRia", TalveRiaScene.Build);
+            foreach (string name in Names.Skip(3)) Engine.RegisterScene(name, null);
         }
     }
 }

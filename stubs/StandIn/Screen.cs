@@ -24,6 +24,12 @@ namespace StandIn
             return rd.transform.TransformPoint((v.Aggregate(Vector3.Min) + v.Aggregate(Vector3.Max)) / 2);
         }
 
+        static string Texture(Material m, string property)
+        {
+            Texture t = m.GetTexture(property);
+            return t != null ? " texture " + t.name : "";
+        }
+
         public static string Describe()
         {
             var lines = new List<string>();
@@ -58,8 +64,10 @@ namespace StandIn
                     {
                         if (sr.sprite != null && sr.color.a >= 0.01f) lines.Add("sprite " + sr.name + " " + sr.sprite.name + at + " alpha " + A(sr.color.a));
                     }
-                    else if (rd.sharedMaterial != null) lines.Add("renderer " + rd.name + " material " + rd.sharedMaterial.name + at);
+                    else if (rd.sharedMaterial != null) lines.Add("renderer " + rd.name + " material " + rd.sharedMaterial.name + Texture(rd.sharedMaterial, "_MainTex") + at);
                 }
+                else if (c is Projector pr && pr.enabled && pr.material != null)
+                    lines.Add("projector " + pr.name + Texture(pr.material, "_ShadowTex"));
             }
 
             foreach (var l in GUI.labels)

@@ -28,8 +28,19 @@ namespace UnityEngine
         public TouchPhase phase { get; internal set; }
     }
 
+    // The device's gyroscope: off unless the game turns it on; the stand-in's device lies still.
+    public sealed class Gyroscope
+    {
+        public bool enabled { get; set; }
+        public Quaternion attitude { get { return Quaternion.identity; } }
+        public Vector3 rotationRateUnbiased { get { return Vector3.zero; } }
+    }
+
     public sealed class Input
     {
+        static Gyroscope gyroscope = new Gyroscope();
+        public static Gyroscope gyro { get { return gyroscope; } }
+
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static readonly bool[] buttons = new bool[3], buttonsDown = new bool[3], buttonsUp = new bool[3];
         static readonly Dictionary<int, Vector2> lastFingers = new Dictionary<int, Vector2>();
@@ -42,6 +53,7 @@ namespace UnityEngine
             Array.Clear(buttons, 0, 3);
             touchList = new Touch[0];
             mouse = lastMouse = Vector3.zero;
+            gyroscope = new Gyroscope();
         }
 
         internal static void BeginFrame()

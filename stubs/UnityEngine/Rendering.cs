@@ -3,6 +3,11 @@
 using System;
 using System.Collections.Generic;
 
+namespace UnityEngine.Rendering
+{
+    public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
+}
+
 namespace UnityEngine
 {
     public class Texture : Object
@@ -194,6 +199,24 @@ namespace UnityEngine
     {
         public Mesh mesh { get; set; }
         public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+    }
+
+    // Throws its material's texture onto the scene; nothing is drawn here.
+    public sealed class Projector : Behaviour
+    {
+        public Material material { get; set; }
+    }
+
+    public sealed class RenderSettings : Object
+    {
+        public static Rendering.AmbientMode ambientMode { get; set; }
+        public static Color ambientSkyColor { get; set; }
+        public static Color ambientEquatorColor { get; set; }
+        public static Color ambientGroundColor { get; set; }
+        public static float ambientIntensity { get; set; } = 1;
+        public static float reflectionIntensity { get; set; } = 1;
+        public static bool fog { get; set; }
+        public static Material skybox { get; set; }
     }
 
     // IMGUI: called from OnGUI; labels are kept for StandIn.Screen until the next frame's OnGUI.

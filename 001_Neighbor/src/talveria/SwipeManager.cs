@@ -151,7 +151,7 @@ namespace talveria {
 					rotObj.rotAngle(currentAngle + UnityEngine.Random.Range(-2f,2f)); // movement effect
 
 					// swap secondaries
-					if (lastSwapAngle - currentAngle > angleBtwnSecondarySwaps ){
+					if (Mathf.DeltaAngle(currentAngle, lastSwapAngle) > angleBtwnSecondarySwaps ){
 
 						// The angle has dropped more than the threshold since the last swap; for
 						// example, lastSwapAngle 20 and currentAngle 15 differ by 5 > 4, so the
@@ -161,7 +161,7 @@ namespace talveria {
 						ticks.pitch = UnityEngine.Random.Range(0.98f,1f);
 						ticks.PlayOneShot(ticks.clip);
 						
-					} else if (lastSwapAngle - currentAngle < -angleBtwnSecondarySwaps ){
+					} else if (Mathf.DeltaAngle(currentAngle, lastSwapAngle) < -angleBtwnSecondarySwaps ){
 
 						swap2nd.swapPrev();
 						lastSwapAngle = currentAngle;
@@ -264,6 +264,7 @@ namespace talveria {
 		}
 		
 		private void swapPics(Vector3 vect){
+			if (!swapimg.canSwap) return;
 			wobble.reset();
 			swapimg.swap(vect, map.getNextTex(vect));
 		}
@@ -298,14 +299,14 @@ namespace talveria {
 					dot.parent.LookAt(new Vector3(worldPos2.x, worldPos2.y, dot.parent.position.z), -Vector3.forward);
 	
 					// swap secondaries
-					if (lastSwapAngle - currentAngle > angleBtwnSecondarySwaps ){
+					if (Mathf.DeltaAngle(currentAngle, lastSwapAngle) > angleBtwnSecondarySwaps ){
 
 						swap2nd.swapNext();
 						lastSwapAngle = currentAngle;
 						ticks.pitch = UnityEngine.Random.Range(0.98f,1f);
 						ticks.PlayOneShot(ticks.clip);
 						
-					} else if (lastSwapAngle - currentAngle < -angleBtwnSecondarySwaps ){
+					} else if (Mathf.DeltaAngle(currentAngle, lastSwapAngle) < -angleBtwnSecondarySwaps ){
 
 						swap2nd.swapPrev();
 						lastSwapAngle = currentAngle;

@@ -96,7 +96,7 @@ namespace talveria
             {
                 nextPic = pics[Random.Range(0, pics.Length)];
             }
-            StartCoroutine("swapPic", nextPic);
+            StartCoroutine("swapPic");
 
         }
 

@@ -19,6 +19,7 @@ namespace talveria
 
 		void Start ()
 		{
+			secondaryID = 0;
 			coreitems = FindObjectOfType<coreItems>();
 
 			swapScript = FindObjectOfType<swapImage_second>();
