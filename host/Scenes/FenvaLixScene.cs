@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using FenvaLix;
 using StandIn;
 using UnityEngine;
+using static Host.Kit;
 using UnityEngine.UI;
 using VerletPhysics;
 using VerletPhysics.Internal;
@@ -419,14 +420,6 @@ namespace Host
             GameObject go = Child(name, parent, Vector2.zero);
             go.AddComponent<RectTransform>();
             return go.AddComponent<CanvasGroup>();
-        }
-
-        static GameObject Child(string name, Transform parent, Vector2 localPosition)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            go.transform.localPosition = localPosition;
-            return go;
         }
 
         static SpriteRenderer Sprite(string name, Transform parent, Vector2 localPosition, string sprite)

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using StandIn;
 using talveria;
 using UnityEngine;
+using static Host.Kit;
 
 namespace Host
 {
@@ -143,14 +144,6 @@ namespace Host
             n.backward = backward;
             n.left = left;
             n.right = right;
-        }
-
-        static GameObject Child(string name, Transform parent, Vector3 localPosition)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            go.transform.localPosition = localPosition;
-            return go;
         }
 
         // A flat mesh with its own material.
