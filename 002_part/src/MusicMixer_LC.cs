@@ -79,6 +79,7 @@ public class MusicMixer_LC : MonoBehaviour {
 		volumes = new float[trackNum];
 		lengths = new int[trackNum];
 		fading 	= new bool[trackNum];
+		lastIndex = trackNum - 1;
 
 		int index=0;
 		foreach (AudioClip c in mClips) {
@@ -116,7 +117,7 @@ public class MusicMixer_LC : MonoBehaviour {
 			if (a) lengths[index] = a.clip.samples;		// eliminates null
 			index++;
 		}	
-		lastIndex = mTracks.Length;
+		lastIndex = mTracks.Length - 1;
 	}
 	
 	public void Music(int mTrackID, bool mPlay, float mVolume, bool fade) {
@@ -195,8 +196,8 @@ public class MusicMixer_LC : MonoBehaviour {
 					if (maxVolume > 0) Music(index, true, 0, true);
 				}
 				if (fadingOut && fading[index]) thisTrack.volume *= masterVolume;
-				index++;
 			}
+			index++;
 		}	
 		
 		if (fadingOut) {

@@ -14,7 +14,8 @@ namespace Host
             Engine.RegisterScene("Main", MainScene.Build);
             Engine.RegisterScene("FenvaLix", FenvaLixScene.Build);
             Engine.RegisterScene("TalveRia", TalveRiaScene.Build);
-            foreach (string name in Names.Skip(3)) Engine.RegisterScene(name, null);
+            Engine.RegisterScene("LOCK", LOCKScene.Build);
+            foreach (string name in Names.Skip(4)) Engine.RegisterScene(name, null);
         }
     }
 }

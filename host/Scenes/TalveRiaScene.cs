@@ -145,14 +145,5 @@ namespace Host
             n.left = left;
             n.right = right;
         }
-
-        // A flat mesh with its own material.
-        static GameObject Surface(string name, Transform parent, Vector3 localPosition, string material)
-        {
-            GameObject go = Child(name, parent, localPosition);
-            go.AddComponent<MeshFilter>().mesh = new Mesh { name = name, vertices = new[] { new Vector3(-0.5f, -0.5f), new Vector3(0.5f, -0.5f), new Vector3(0.5f, 0.5f), new Vector3(-0.5f, 0.5f) } };
-            go.AddComponent<MeshRenderer>().sharedMaterial = Assets.Material(material);
-            return go;
-        }
     }
 }

@@ -55,6 +55,7 @@ namespace StandIn
             Input.BeginFrame();
             AudioSource.Advance(unscaledDelta);
             UnityEngine.UI.Button.Pointer();
+            Physics.Pointer();
 
             RunStarts();
             while (fixedTime + FixedDelta <= time + 1e-5f)

@@ -1,5 +1,5 @@
 // What the player would see and hear now, one line per element (not engine API): active cameras, texts
-// with their screen position and alpha, images and sprites with their sprite or material, sounds playing.
+// (UI and 3D) with their screen position and alpha, images and sprites with their sprite or material, sounds playing.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -63,6 +63,10 @@ namespace StandIn
                     if (rd is SpriteRenderer sr)
                     {
                         if (sr.sprite != null && sr.color.a >= 0.01f) lines.Add("sprite " + sr.name + " " + sr.sprite.name + at + " alpha " + A(sr.color.a));
+                    }
+                    else if (rd.GetComponent<TextMesh>() is TextMesh tm)
+                    {
+                        if (!string.IsNullOrEmpty(tm.text)) lines.Add("text " + Q(tm.text) + at);
                     }
                     else if (rd.sharedMaterial != null) lines.Add("renderer " + rd.name + " material " + rd.sharedMaterial.name + Texture(rd.sharedMaterial, "_MainTex") + at);
                 }

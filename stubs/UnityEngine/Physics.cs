@@ -159,5 +159,18 @@ namespace UnityEngine
             }
             return found;
         }
+
+        // OnMouseDown: a press goes to the scripts of the collider under it, from the front camera back.
+        internal static void Pointer()
+        {
+            if (!Input.GetMouseButtonDown(0)) return;
+            foreach (Camera cam in World.Find(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).OrderByDescending(c => c.depth))
+                if (Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, cam.farClipPlane, DefaultRaycastLayers))
+                {
+                    foreach (MonoBehaviour mb in hit.collider.GetComponents<MonoBehaviour>())
+                        if (mb.isActiveAndEnabled && Messages.Has(mb, "OnMouseDown")) Messages.Call(mb, "OnMouseDown");
+                    return;
+                }
+        }
     }
 }

@@ -137,6 +137,12 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
+    // 3D text: the renderer beside it draws it.
+    public sealed class TextMesh : Component
+    {
+        public string text { get; set; }
+    }
+
     // Vertices with their colours and uv channels, and a triangle list per submesh.
     public sealed class Mesh : Object
     {

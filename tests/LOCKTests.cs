@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using StandIn;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static Player;
+
+public class LOCKTests
+{
+    static void Start()
+    {
+        Engine.Reset(13);
+        Host.Scenes.Register();
+        SceneManager.LoadScene("LOCK");
+        Engine.Run(0.5f);
+    }
+
+    // Quarter turns around the centre of the screen, against the clock: 90 degrees travel 0.9 units outward.
+    static void Circle(int quarters)
+    {
+        Vector2[] ring = { new Vector2(960, 900), new Vector2(600, 540), new Vector2(960, 180), new Vector2(1320, 540) };
+        for (int k = 0; k < quarters; k++) Drag(ring[k % 4], ring[(k + 1) % 4], 0.2f);
+    }
+
+    static AudioSource Track(int id) { return GameObject.Find("Music Track " + id).GetComponent<AudioSource>(); }
+
+    [Fact]
+    public void CirclingOutwardTravelsAndLandsOnTheNextSphereWithItsNameSkyAndMusic()
+    {
+        Start();
+        Transform traveler = GameObject.Find("Traveler").transform;
+        Color sky = Camera.main.backgroundColor;
+        UnityStandardAssets.ImageEffects.BloomOptimized bloom = Camera.main.GetComponent<UnityStandardAssets.ImageEffects.BloomOptimized>();
+        float glow = bloom.intensity;
+        Assert.Equal(18, Camera.main.fieldOfView, 0);
+        Assert.Contains("text \"O\"", Seen());
+
+        Circle(10);
+        Assert.InRange(traveler.position.z, 10, 12);
+        Assert.DoesNotContain("text \"O\"", Seen());
+
+        Circle(10);
+        Engine.Run(1);
+        string seen = Seen();
+        Assert.Contains("text \"T\"", seen);
+        Assert.Contains("text \"W\"", seen);
+        Assert.Contains("sound sphere 1 music on Music Track 2", seen);
+        Assert.NotEqual(sky, Camera.main.backgroundColor);
+        Assert.True(bloom.intensity > glow);
+        Assert.Equal(2.658f, GameObject.Find("Viewer").transform.position.z, 1);
+    }
+
+    [Fact]
+    public void TheToggleSlidesTheUIAwayAndBack()
+    {
+        Start();
+        Drag(new Vector2(960, 63), new Vector2(960, 63), 0);
+        Assert.DoesNotContain("renderer Handle", Seen());
+        Drag(new Vector2(960, 63), new Vector2(960, 63), 0);
+        Assert.Contains("renderer Handle", Seen());
+    }
+
+    [Fact]
+    public void TheMixerFadesATrackInAndOut()
+    {
+        Start();
+        MixerInterface_LC music = GameObject.Find("Music").GetComponent<MixerInterface_LC>();
+        music.PlayTrack(5, true, 1);
+        Engine.Run(2);
+        Assert.InRange(Track(5).volume, 0.45f, 0.55f);
+        Engine.Run(2.1f);
+        Assert.Equal(1, Track(5).volume);
+
+        music.StopTrack(5);
+        Engine.Run(4.1f);
+        Assert.Equal(0, Track(5).volume);
+    }
+
+    [Fact]
+    public void MovieCaptureWritesAScreenshotOnCAndTheFramesOfATakeOnR()
+    {
+        string home = Environment.GetEnvironmentVariable("HOME");
+        string desktop = Path.Combine(Path.GetTempPath(), "lock-home-" + Guid.NewGuid().ToString("N"), "Desktop");
+        Directory.CreateDirectory(desktop);
+        Environment.SetEnvironmentVariable("HOME", Path.GetDirectoryName(desktop));
+        try
+        {
+            Start();
+            Key(KeyCode.C, 0.1f);
+            Assert.True(File.Exists(Path.Combine(desktop, "TGC1.png")));
+
+            Key(KeyCode.R, 0.1f);
+            Assert.NotEmpty(Directory.GetFiles(Path.Combine(desktop, "TGC_TRAILER1"), "* shotTGC_take1.png"));
+            Assert.Equal(1, PlayerPrefs.GetInt("take"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("HOME", home);
+            Directory.Delete(Path.GetDirectoryName(desktop), true);
+        }
+    }
+
+    // The garden music calls have no caller in this tree: they are made here on a mixer with garden tracks
+    // 20-22, whose ids below 20 hold no track.
+    [Fact]
+    public void GardenMusicStartsItsMasterAndMelodyTracksOnAMixerWithGaps()
+    {
+        Engine.Reset(13);
+        GameObject rig = new GameObject("Garden Music");
+        rig.SetActive(false);
+        MusicMixer_LC mixer = rig.AddComponent<MusicMixer_LC>();
+        mixer.mTracks = new AudioSource[23];
+        foreach (int id in new[] { 20, 21, 22 })
+        {
+            mixer.mTracks[id] = new GameObject("Music Track " + id).AddComponent<AudioSource>();
+            mixer.mTracks[id].clip = Assets.Clip("garden " + id, 96);
+            mixer.mTracks[id].playOnAwake = false;
+        }
+        MixerInterface_LC music = rig.AddComponent<MixerInterface_LC>();
+        music.mixer = mixer;
+        gardenMusic_LC garden = rig.AddComponent<gardenMusic_LC>();
+        rig.SetActive(true);
+        Engine.Step();
+
+        garden.GardenMusic(true, true);
+        Engine.Run(2);
+        Assert.Equal(1, Track(20).volume);
+        Assert.True(Track(21).isPlaying);
+        Assert.InRange(Track(21).volume, 0.4f, 0.6f);
+        Assert.False(Track(22).isPlaying);
+        music.SetVolume(23, 1);
+    }
+}
