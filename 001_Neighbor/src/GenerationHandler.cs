@@ -172,14 +172,14 @@ public class GenerationHandler : MonoBehaviour {
 
         float xC = relativeDoor.transform.position.x - mainCamera.transform.position.x;
         float zC = relativeDoor.transform.position.z - mainCamera.transform.position.z;
-        heading = Mathf.Atan2(-zC, xC);
+        heading = Mathf.Atan2(xC, zC);
         CameraData cData = mainCamera.GetComponent<CameraData>();
         cData.heading = heading;
         CameraController look = (CameraController)FindObjectOfType(typeof(CameraController));
         look.goalHeading = heading;
         look.goalPosition = relativeDoor.transform.position;
 
-        mainCamera.transform.rotation = Quaternion.AngleAxis(90+heading*57.2957795f, Vector3.up);
+        mainCamera.transform.rotation = Quaternion.AngleAxis(heading*57.2957795f, Vector3.up);
 	}
 
     

@@ -1,6 +1,8 @@
 // The build's scene list, in build order: "Main" first, then the vignettes in SceneLoader_ma.SceneEnum order.
 // A scene whose builder has not landed yet is registered without one: loading it logs that it is not in the build.
-using System.Linq;
+// The build's Resources folder is registered with them.
+using System;
+using System.IO;
 using StandIn;
 
 namespace Host
@@ -11,11 +13,13 @@ namespace Host
 
         public static void Register()
         {
+            Assets.ResourcesFolder(Path.Combine(AppContext.BaseDirectory, "001_Neighbor", "Resources"));
             Engine.RegisterScene("Main", MainScene.Build);
             Engine.RegisterScene("FenvaLix", FenvaLixScene.Build);
             Engine.RegisterScene("TalveRia", TalveRiaScene.Build);
             Engine.RegisterScene("LOCK", LOCKScene.Build);
-            foreach (string name in Names.Skip(4)) Engine.RegisterScene(name, null);
+            Engine.RegisterScene("Neighbor", null);
+            Engine.RegisterScene("WormRoom", WormRoomScene.Build);
         }
     }
 }

@@ -83,7 +83,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         Material[] shared = new Material[0];
-        [NonSerialized] bool instanced;
+        [NonSerialized] List<Material> own = new List<Material>();
         [NonSerialized] Dictionary<string, object> block = new Dictionary<string, object>();
 
         public void GetPropertyBlock(MaterialPropertyBlock dest)
@@ -97,7 +97,7 @@ namespace UnityEngine
         public Material[] sharedMaterials
         {
             get { return (Material[])shared.Clone(); }
-            set { shared = (Material[])value.Clone(); instanced = false; }
+            set { shared = (Material[])value.Clone(); }
         }
 
         public Material sharedMaterial
@@ -106,20 +106,20 @@ namespace UnityEngine
             set { sharedMaterials = new[] { value }; }
         }
 
-        // The first use gives this renderer its own copies of the materials, as the engine does.
+        // Use gives this renderer its own copy of each material it did not make, as the engine does.
         public Material[] materials
         {
             get
             {
-                if (!instanced)
-                {
-                    for (int i = 0; i < shared.Length; i++)
-                        if (shared[i] != null) shared[i] = new Material(shared[i]) { name = shared[i].name + " (Instance)" };
-                    instanced = true;
-                }
+                for (int i = 0; i < shared.Length; i++)
+                    if (shared[i] != null && !own.Contains(shared[i]))
+                    {
+                        shared[i] = new Material(shared[i]) { name = shared[i].name + " (Instance)" };
+                        own.Add(shared[i]);
+                    }
                 return (Material[])shared.Clone();
             }
-            set { sharedMaterials = value; instanced = true; }
+            set { sharedMaterials = value; }
         }
 
         public Material material
@@ -212,6 +212,9 @@ namespace UnityEngine
     {
         public Material material { get; set; }
     }
+
+    // A terrain tile: placed by its transform, never drawn here.
+    public sealed class Terrain : Behaviour { }
 
     public sealed class RenderSettings : Object
     {
