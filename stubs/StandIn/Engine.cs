@@ -41,6 +41,7 @@ namespace StandIn
             UnityEngine.Random.rng = new System.Random(seed);
             PlayerPrefs.Load(null);
             Resources.Clear();
+            NavMesh.discs.Clear();
             Shader.globals.Clear();
             GUI.BeginFrame();
             AudioSource.sounding.Clear();
@@ -150,6 +151,9 @@ namespace StandIn
         public static Material Material(string name) { return new Material { name = name }; }
 
         public static void ResourcesFolder(string path) { Resources.roots.Add(path); }
+
+        // Flat walkable ground for navigation agents: a disc of the given navigation area.
+        public static void NavMeshDisc(Vector3 centre, float radius, int area = 0) { NavMesh.discs.Add((centre, radius, area)); }
 
         public static void PrefsFile(string path) { PlayerPrefs.Load(path); }
     }

@@ -69,6 +69,8 @@ namespace StandIn
             }
             RunStarts();
             Each("Update");
+            NavMeshAgent.StepAll(deltaTime);
+            Animation.StepAll(deltaTime);
             Resume(Wait.NextFrame);
             RunInvokes();
             LeanTween.Update(deltaTime);

@@ -70,6 +70,8 @@ namespace StandIn
                     }
                     else if (rd.sharedMaterial != null) lines.Add("renderer " + rd.name + " material " + rd.sharedMaterial.name + Texture(rd.sharedMaterial, "_MainTex") + at);
                 }
+                else if (c is GUIText gt && gt.enabled && !string.IsNullOrEmpty(gt.text))
+                    lines.Add("text " + Q(gt.text) + " at (" + F(gt.transform.position.x * screen.width) + ", " + F(gt.transform.position.y * screen.height) + ")");
                 else if (c is Projector pr && pr.enabled && pr.material != null)
                     lines.Add("projector " + pr.name + Texture(pr.material, "_ShadowTex"));
             }

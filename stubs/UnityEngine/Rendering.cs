@@ -241,4 +241,44 @@ namespace UnityEngine
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
         public static bool Toggle(Rect position, bool value, string text) { return value; }
     }
+
+    // IMGUI layout: labels stack down their area, a line each.
+    public class GUILayout
+    {
+        static Rect area;
+        static int lines;
+
+        public static void BeginArea(Rect screenRect) { area = screenRect; lines = 0; }
+        public static void EndArea() { }
+        public static void BeginVertical() { }
+        public static void EndVertical() { }
+        public static void Label(string text) { GUI.Label(new Rect(area.x, area.y + 20 * lines++, area.width, 20), text); }
+    }
+
+    public sealed class Font : Object { }
+
+    // Low-level graphics: the projection as the device takes it is the camera's own here.
+    public sealed class GL
+    {
+        public static Matrix4x4 GetGPUProjectionMatrix(Matrix4x4 proj, bool renderIntoTexture) { return proj; }
+    }
+
+    // Legacy screen text, placed by its transform's x and y in viewport units.
+    public sealed class GUIText : Behaviour
+    {
+        public string text { get; set; }
+        public int fontSize { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Font font { get; set; }
+    }
+
+    // Legacy: lets a camera draw GUITexts; data only here.
+    public sealed class GUILayer : Behaviour { }
+
+    public sealed class Light : Behaviour
+    {
+        public float range { get; set; } = 10;
+        public Color color { get; set; } = Color.white;
+        public float intensity { get; set; } = 1;
+    }
 }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 namespace Neighbor
 {
 	public static class ListUtils {
-		public static List<T> Shuffle<T>(IList<T> list) {
+		public static List<T> Shuffle<T>(this IList<T> list) {
 			return list.OrderBy(x => UnityEngine.Random.value).ToList();
 		}
 

@@ -39,7 +39,7 @@ namespace Neighbor
 		{
 			get
 			{
-				if (NeighborCamera.screenFormat == NeighborCamera.ScreenFormat.Wide)
+				if (NeighborCamera.screenFormat == NeighborCamera.ScreenFormat.Landscape)
 				{
 					return Mathf.FloorToInt(NeighborCamera.main.pixelWidth * viewportFontFactor.x);
 				}

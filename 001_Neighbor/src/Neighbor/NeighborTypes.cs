@@ -33,6 +33,7 @@ namespace Neighbor
     {
         Hide,
         SystemCursor,
-        GameCursor
+        GameCursor,
+        Locked
     }
 }

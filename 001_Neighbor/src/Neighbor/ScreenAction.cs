@@ -199,7 +199,7 @@ namespace Neighbor
         {
             get
             {
-                if (hideDuringCursorLock && InputManager.main.CurrentMouseState.CursorState == CursorManager.CursorState.Locked)
+                if (hideDuringCursorLock && InputManager.main.CurrentMouseState.CursorState == MouseCursorState.Locked)
                 {
                     return false;
                 }

@@ -15,7 +15,7 @@ namespace Neighbor
 		{
 			LockInteraction();
 			MagicTitleCard.main.ShowText("Hi");
-			EventManager.AddEventListener("hide-title-card", Marker.main.Unlock);
+			EventManager.AddEventListener("hide-title-card", () => Marker.main.Unlock());
 		}
 
 		void TestDirectOptionEntries()
