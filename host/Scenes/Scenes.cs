@@ -18,7 +18,7 @@ namespace Host
             Engine.RegisterScene("FenvaLix", FenvaLixScene.Build);
             Engine.RegisterScene("TalveRia", TalveRiaScene.Build);
             Engine.RegisterScene("LOCK", LOCKScene.Build);
-            Engine.RegisterScene("Neighbor", null);
+            Engine.RegisterScene("Neighbor", NeighborScene.Build);
             Engine.RegisterScene("WormRoom", WormRoomScene.Build);
         }
     }

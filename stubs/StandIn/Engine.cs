@@ -42,6 +42,7 @@ namespace StandIn
             PlayerPrefs.Load(null);
             Resources.Clear();
             NavMesh.discs.Clear();
+            Physics.ClearTriggers();
             Shader.globals.Clear();
             GUI.BeginFrame();
             AudioSource.sounding.Clear();

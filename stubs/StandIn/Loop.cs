@@ -65,6 +65,7 @@ namespace StandIn
                 RunStarts();
                 Each("FixedUpdate");
                 Physics2DWorld.Step(FixedDelta);
+                Physics.StepTriggers();
                 inFixed = false;
             }
             RunStarts();

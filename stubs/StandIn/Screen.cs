@@ -37,7 +37,7 @@ namespace StandIn
             List<Component> all = World.LiveObjects().Where(g => g.transform.parentT == null)
                 .SelectMany(g => g.GetComponentsInChildren<Component>()).ToList();
 
-            foreach (Camera c in all.OfType<Camera>().Where(c => c.enabled))
+            foreach (Camera c in all.OfType<Camera>().Where(c => c.enabled && c.targetTexture == null))
                 lines.Add("camera " + c.name);
 
             Camera main = Camera.main;

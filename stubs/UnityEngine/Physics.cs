@@ -1,6 +1,7 @@
 // Plain stand-in of the engine's 3D physics queries: rays against sphere, box and capsule colliders
-// (in their objects' transforms), with layer masks.
+// (in their objects' transforms), with layer masks; trigger messages where boxes around the shapes overlap.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using StandIn;
 
@@ -21,6 +22,23 @@ namespace UnityEngine
             distance = 0;
             normal = Vector3.zero;
             return false;
+        }
+
+        // The shape's box in its own space (centre, size), for trigger overlaps.
+        internal virtual (Vector3 centre, Vector3 size) LocalBox() { return (Vector3.zero, Vector3.zero); }
+
+        // The world box around the shape.
+        internal (Vector3 min, Vector3 max) WorldBox()
+        {
+            var (c, size) = LocalBox();
+            Vector3 min = Vector3.one * float.PositiveInfinity, max = Vector3.one * float.NegativeInfinity;
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 corner = transform.TransformPoint(c + Vector3.Scale(size / 2, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1)));
+                min = Vector3.Min(min, corner);
+                max = Vector3.Max(max, corner);
+            }
+            return (min, max);
         }
 
         // The same test in the collider's own space, where the shape is axis-aligned.
@@ -56,6 +74,8 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
 
+        internal override (Vector3, Vector3) LocalBox() { return (center, Vector3.one * radius * 2); }
+
         internal override bool Hit(Ray ray, out float distance, out Vector3 normal)
         {
             return HitLocal(ray, (o, d) => Sphere(o, d, center, radius), out distance, out normal);
@@ -66,6 +86,8 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
+
+        internal override (Vector3, Vector3) LocalBox() { return (center, size); }
 
         internal override bool Hit(Ray ray, out float distance, out Vector3 normal)
         {
@@ -101,6 +123,13 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2;
         public int direction { get; set; } = 1;
+
+        internal override (Vector3, Vector3) LocalBox()
+        {
+            Vector3 size = Vector3.one * radius * 2;
+            size[direction] = Math.Max(height, radius * 2);
+            return (center, size);
+        }
 
         // The nearest hit on the two end spheres and the cylinder between them.
         internal override bool Hit(Ray ray, out float distance, out Vector3 normal)
@@ -158,6 +187,41 @@ namespace UnityEngine
                 found = true;
             }
             return found;
+        }
+
+        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        internal static void ClearTriggers() { touching.Clear(); }
+
+        // Trigger messages after each physics step: a trigger and another collider whose boxes overlap,
+        // one of the two with a rigidbody, are told OnTriggerEnter, then OnTriggerStay, then OnTriggerExit.
+        internal static void StepTriggers()
+        {
+            List<Collider> all = World.Find(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToList();
+            var now = new HashSet<(Collider, Collider)>();
+            foreach (Collider trigger in all.Where(c => c.isTrigger))
+                foreach (Collider other in all)
+                {
+                    if (other == trigger || other.gameObject == trigger.gameObject || (trigger.attachedRigidbody == null && other.attachedRigidbody == null)) continue;
+                    var a = trigger.WorldBox();
+                    var b = other.WorldBox();
+                    if (a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z)
+                        now.Add((trigger, other));
+                }
+            foreach (var pair in now)
+                Tell(pair, touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
+            foreach (var pair in touching.Where(p => !now.Contains(p)).ToList())
+                if (!pair.Item1.destroyed && !pair.Item2.destroyed) Tell(pair, "OnTriggerExit");
+            touching.Clear();
+            touching.UnionWith(now);
+        }
+
+        static void Tell((Collider trigger, Collider other) pair, string message)
+        {
+            foreach (MonoBehaviour mb in pair.trigger.GetComponents<MonoBehaviour>().Where(m => m.isActiveAndEnabled))
+                if (Messages.Callback(mb.GetType(), message) != null) Messages.Invoke(mb, Messages.Callback(mb.GetType(), message), new object[] { pair.other });
+            foreach (MonoBehaviour mb in pair.other.GetComponents<MonoBehaviour>().Where(m => m.isActiveAndEnabled))
+                if (Messages.Callback(mb.GetType(), message) != null) Messages.Invoke(mb, Messages.Callback(mb.GetType(), message), new object[] { pair.trigger });
         }
 
         // OnMouseDown: a press goes to the scripts of the collider under it, from the front camera back.
