@@ -218,10 +218,8 @@ namespace UnityEngine
 
         static void Tell((Collider trigger, Collider other) pair, string message)
         {
-            foreach (MonoBehaviour mb in pair.trigger.GetComponents<MonoBehaviour>().Where(m => m.isActiveAndEnabled))
-                if (Messages.Callback(mb.GetType(), message) != null) Messages.Invoke(mb, Messages.Callback(mb.GetType(), message), new object[] { pair.other });
-            foreach (MonoBehaviour mb in pair.other.GetComponents<MonoBehaviour>().Where(m => m.isActiveAndEnabled))
-                if (Messages.Callback(mb.GetType(), message) != null) Messages.Invoke(mb, Messages.Callback(mb.GetType(), message), new object[] { pair.trigger });
+            pair.trigger.gameObject.SendMessage(message, pair.other, SendMessageOptions.DontRequireReceiver);
+            pair.other.gameObject.SendMessage(message, pair.trigger, SendMessageOptions.DontRequireReceiver);
         }
 
         // OnMouseDown: a press goes to the scripts of the collider under it, from the front camera back.

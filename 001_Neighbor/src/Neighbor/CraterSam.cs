@@ -76,6 +76,7 @@ namespace Neighbor {
         }
 
         public void Leave() {
+            PlanNextVisit();
             state = State.Leaving;
             manager.ClearMove(false);
             manager.MoveTo(awayPosition, () => {
@@ -118,6 +119,7 @@ namespace Neighbor {
                 whistleTimeout = 0f;
                 manager.ClearMove(false);
                 state = State.Here;
+                waitTime = 2;
             }
         }
 
