@@ -188,7 +188,7 @@ namespace Host
             prints.footprintPrefab = Assets.Prefab("Footprint");
             prints.gameObject.AddComponent<CraterFootprints>();
 
-            GameObject welcome = Child("Welcome Trigger", null, new Vector3(0, 0, 5));
+            GameObject welcome = Child("Welcome Trigger", null, new Vector3(-8, 0, -5));
             welcome.layer = LayerNames.IgnoreRaycast;
             BoxCollider welcomeBox = welcome.AddComponent<BoxCollider>();
             welcomeBox.isTrigger = true;

@@ -28,7 +28,11 @@ namespace StandIn
         // An empty world at time 0, with prefs, registrations, devices and the log cleared.
         public static void Reset(int seed = 0)
         {
-            foreach (GameObject g in World.objects.ToList()) g.destroyed = true;
+            foreach (GameObject g in World.objects.ToList())
+            {
+                g.destroyed = true;
+                foreach (Component c in g.components) c.destroyed = true;
+            }
             World.Clear();
             Loop.Clear();
             Physics2DWorld.Clear();
