@@ -38,11 +38,20 @@ public class Room : MonoBehaviour
 		return 1.5f * Mathf.PerlinNoise(x * 0.05f, z * 0.05f);
 	}
 
+	// The room whose ground is under the camera, found once a frame for all rooms.
+	static Room underViewer;
+	static int underViewerFrame = -1;
+
 	void Update()
 	{
-		RaycastHit hit;
-		Transform viewer = generationHandler.mainCamera.transform;
-		bool inside = Physics.Raycast(viewer.position, Vector3.down, out hit, 50f, 1 << 8) && hit.collider.transform.IsChildOf(transform);
+		if (underViewerFrame != Time.frameCount)
+		{
+			RaycastHit hit;
+			Transform viewer = generationHandler.mainCamera.transform;
+			underViewer = Physics.Raycast(viewer.position, Vector3.down, out hit, 50f, 1 << 8) ? hit.collider.GetComponentInParent<Room>() : null;
+			underViewerFrame = Time.frameCount;
+		}
+		bool inside = underViewer == this;
 		if (inside && !occupied)
 			generationHandler.notifyRoomEnter(gameObject);
 		occupied = inside;

@@ -194,9 +194,10 @@ namespace Host
             welcomeBox.isTrigger = true;
             welcomeBox.size = new Vector3(4, 2, 2);
             welcome.AddComponent<TriggerBlocking>().blockingScript = Assets.Text(Data("welcome.txt"));
-            welcome.AddComponent<FootstepZone>().footstepsComponent = steps;
-            welcome.GetComponent<FootstepZone>().enterZoneName = "stone";
-            welcome.GetComponent<FootstepZone>().exitZoneName = "sand";
+            FootstepZone paving = welcome.AddComponent<FootstepZone>();
+            paving.footstepsComponent = steps;
+            paving.enterZoneName = "stone";
+            paving.exitZoneName = "sand";
 
             new GameObject("IntroTitle").AddComponent<IntroTitle>();
         }

@@ -197,16 +197,16 @@ namespace UnityEngine
         // one of the two with a rigidbody, are told OnTriggerEnter, then OnTriggerStay, then OnTriggerExit.
         internal static void StepTriggers()
         {
-            List<Collider> all = World.Find(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToList();
+            var all = World.Find(typeof(Collider)).Cast<Collider>().Where(c => c.enabled)
+                .Select(c => (collider: c, box: c.WorldBox(), body: c.attachedRigidbody != null)).ToList();
             var now = new HashSet<(Collider, Collider)>();
-            foreach (Collider trigger in all.Where(c => c.isTrigger))
-                foreach (Collider other in all)
+            foreach (var t in all.Where(c => c.collider.isTrigger))
+                foreach (var o in all)
                 {
-                    if (other == trigger || other.gameObject == trigger.gameObject || (trigger.attachedRigidbody == null && other.attachedRigidbody == null)) continue;
-                    var a = trigger.WorldBox();
-                    var b = other.WorldBox();
+                    if (o.collider.gameObject == t.collider.gameObject || (!t.body && !o.body)) continue;
+                    var (a, b) = (t.box, o.box);
                     if (a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z)
-                        now.Add((trigger, other));
+                        now.Add((t.collider, o.collider));
                 }
             foreach (var pair in now)
                 Tell(pair, touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");

@@ -40,17 +40,16 @@ namespace Neighbor
 			Vector3 away = transform.position - goal;
 			away.y = 0;
 			float gap = away.magnitude;
-			Vector3 facing = gap > 0.01f ? -away / gap : transform.forward;
 
 			if (gap > distance + slack || (state == CharacterFollowerState.Following && Vector3.Distance(goal, lastGoal) > slack))
 			{
 				state = CharacterFollowerState.Following;
-				Walk(goal, facing);
+				Walk(goal);
 			}
 			else if (gap < distance * 0.5f && state != CharacterFollowerState.Avoiding)
 			{
 				state = CharacterFollowerState.Avoiding;
-				Walk(goal, facing);
+				Walk(goal);
 			}
 			else if (!manager.isMoving)
 			{
@@ -63,8 +62,11 @@ namespace Neighbor
 		}
 
 		// Walks to the follow distance from the goal, facing it.
-		void Walk(Vector3 goal, Vector3 facing)
+		void Walk(Vector3 goal)
 		{
+			Vector3 away = transform.position - goal;
+			away.y = 0;
+			Vector3 facing = away.sqrMagnitude > 0.0001f ? -away.normalized : transform.forward;
 			lastGoal = goal;
 			manager.MoveTo(goal - facing * distance, facing);
 		}
@@ -95,11 +97,8 @@ namespace Neighbor
 		{
 			if (target != null)
 			{
-				Vector3 away = transform.position - target.destination;
-				away.y = 0;
-				Vector3 facing = away.sqrMagnitude > 0.0001f ? -away.normalized : transform.forward;
 				state = CharacterFollowerState.Following;
-				Walk(target.destination, facing);
+				Walk(target.destination);
 			}
 		}
 
