@@ -54,9 +54,17 @@ public class FenvaLixTests
         Engine.Run(5);
         for (int pull = 0; pull < 10; pull++)
             Pull(round.handle);
-        Assert.Equal(11, Object.FindObjectsOfType<Ball>().Count(b => round.shadowFix.GetComponent<Collider2D>().OverlapPoint(b.transform.position) || b.transform.position.y > -0.8f));
+        Ball[] balls = Object.FindObjectsOfType<Ball>();
+        Collider2D inside = round.shadowFix.GetComponent<Collider2D>();
+        Assert.Equal(11, balls.Count(b => inside.OverlapPoint(b.transform.position) || b.transform.position.y > -0.8f));
+        Ball bottom = balls.Where(b => inside.OverlapPoint(b.transform.position)).OrderBy(b => b.transform.position.y).First();
+        Assert.True(bottom.shadows[0].alpha < 0.01f, "the cup hides the shadow of the ball at its bottom");
         Pull(round.handle);
-        Engine.Run(12);
+        Engine.Run(1);
+        Ball rolling = Object.FindObjectsOfType<Ball>().First(b => Mathf.Abs(b.transform.position.x - 0.5f) > 0.3f && b.transform.position.y > -0.8f);
+        Assert.InRange(Vector2.Distance(new Vector2(rolling.transform.position.x, -0.8f), rolling.shadows[0].transform.position), 0, 0.05f);
+        Assert.Contains("sprite Shadow ball shadow", Seen());
+        Engine.Run(11);
         Assert.Empty(Object.FindObjectsOfType<Ball>());
         Assert.Equal("PullMusic", rounds.currentState.name);
     }
@@ -79,6 +87,9 @@ public class FenvaLixTests
         ObjectFSM rounds = Start("Strings");
         SceneSaite round = Object.FindObjectOfType<SceneSaite>();
         Engine.Run(4);
+        Key(KeyCode.H, 1);
+        Assert.Contains("sound string high", Seen());
+        Assert.Contains("sprite Sprite reaction 0", Seen());
         for (int strum = 0; strum < 12 && round.strings.All(s => s.enabled); strum++)
             foreach (Saite saite in round.strings.Where(s => !s.handle.body.isPositionFixed))
             {
@@ -132,7 +143,9 @@ public class FenvaLixTests
         Assert.Contains("text \"fine\"", Seen());
 
         Drag(new Vector2(900, 500), new Vector2(900, 500), 0);
-        Engine.Run(4);
+        Engine.Run(2);
+        Assert.Contains("image Black at (960, 540)", Seen());
+        Engine.Run(2);
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
     }
 

@@ -1,5 +1,5 @@
 // The FenvaLix scene as its scene file would hold it: the camera rig, Game, InputManager, the verlet system,
-// the table (one area per round, floors where balls roll: the cup's and the strings') with its black fade outside it, the ambience, and
+// the table (one area per round, floors where balls roll: the cup's and the strings') with its black fade outside it, the line shadows fall on, the ambience, and
 // the ObjectFSM with one SubSceneState per round, each holding its round's objects: cords (verlet chains
 // drawn by a ShapeRenderer) with their handles, the cup and ball prefab, the music cord, the strings and
 // their rolling reactions, the Granat and its platform, the rocket and its platform, then the end state.
@@ -55,6 +55,11 @@ namespace Host
                     Child("Floor", area.transform, new Vector2(0, -0.85f)).AddComponent<BoxCollider2D>().size = new Vector2(6, 0.1f);
                 table.tableScenes.Add(area);
             }
+
+            GameObject tableLine = new GameObject("TableLine");
+            tableLine.transform.position = new Vector2(0, -0.8f);
+            tableLine.AddComponent<ShadowTarget>();
+            tableLine.AddComponent<ShadowSettings>();
 
             GameObject ambience = new GameObject("Ambience");
             AtmoManager atmo = ambience.AddComponent<AtmoManager>();
@@ -131,13 +136,15 @@ namespace Host
 
             GameObject inside = Child("CupInside", go.transform, new Vector2(0.5f, -0.65f));
             BoxCollider2D insideArea = inside.AddComponent<BoxCollider2D>();
-            insideArea.size = new Vector2(0.3f, 0.26f);
+            insideArea.size = new Vector2(0.3f, 0.34f);
             insideArea.isTrigger = true;
             round.shadowFix = inside.AddComponent<ShadowFix>();
             round.shadowFix.shadows = new List<SimpleShadow>();
 
             GameObject ball = Assets.Prefab("Ball");
-            ball.AddComponent<Ball>().shadows = new List<SimpleShadow>();
+            SimpleShadow shadow = Sprite("Shadow", ball.transform, Vector2.zero, "ball shadow").gameObject.AddComponent<SimpleShadow>();
+            shadow.source = ball.transform;
+            ball.AddComponent<Ball>().shadows = new List<SimpleShadow> { shadow };
             ball.AddComponent<Rigidbody2D>();
             ball.AddComponent<CircleCollider2D>().radius = 0.05f;
             BallBounce bounce = ball.AddComponent<BallBounce>();
@@ -177,7 +184,7 @@ namespace Host
             round.hintBall = Child("HintBall", go.transform, new Vector2(-1.9f, -0.5f)).AddComponent<Rigidbody2D>();
             round.hintBall.gameObject.AddComponent<CircleCollider2D>().radius = 0.05f;
             Sprite("HintBallSprite", round.hintBall.transform, Vector2.zero, "ball");
-            round.hintStart = Child("HintStart", go.transform, new Vector2(-1.9f, -0.5f)).transform;
+            round.hintStart = Child("HintStart", go.transform, new Vector2(-1.9f, 0.2f)).transform;
             round.hintStart.rotation = Quaternion.Euler(0, 0, 40);
 
             for (int i = 0; i < 2; i++)
@@ -414,11 +421,14 @@ namespace Host
             return thruster;
         }
 
-        // A screen-space layer of the round's UI, faded through its CanvasGroup.
+        // A screen-space layer of the round's UI over the whole screen, faded through its CanvasGroup.
         static CanvasGroup Overlay(Transform parent, string name)
         {
             GameObject go = Child(name, parent, Vector2.zero);
-            go.AddComponent<RectTransform>();
+            RectTransform rect = go.AddComponent<RectTransform>();
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+            rect.sizeDelta = Vector2.zero;
             return go.AddComponent<CanvasGroup>();
         }
 
