@@ -58,7 +58,7 @@ namespace Host
             for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Step();
         }
 
-        static bool Run(string[] w)
+        public static bool Run(string[] w)
         {
             switch (w[0])
             {
@@ -70,7 +70,7 @@ namespace Host
                 case "click":
                     Devices.SetMouse(N(w[1]), N(w[2]));
                     Devices.SetButton(0, true);
-                    Frames(1);
+                    Frames((int)Math.Round(0.1 / Frame)); // a quick tap lasts about a tenth of a second
                     Devices.SetButton(0, false);
                     Frames(1);
                     break;

@@ -168,9 +168,16 @@ public class NeighborRulesTests
         Engine.Run(1);
     }
 
+    // Clicks an option on screen, turning to the next page of options first where it is not shown.
     public static void Click(string text)
     {
-        string line = Seen().Split('\n').First(l => l.StartsWith("text \"" + text + "\""));
+        string line = Seen().Split('\n').FirstOrDefault(l => l.StartsWith("text \"" + text + "\""));
+        if (line == null && text != "more")
+        {
+            Click("more");
+            Click(text);
+            return;
+        }
         string[] at = line.Substring(line.LastIndexOf('(') + 1).TrimEnd(')').Split(", ");
         Vector2 p = new Vector2(float.Parse(at[0]), float.Parse(at[1]));
         Drag(p, p, 0);

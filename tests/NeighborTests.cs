@@ -49,25 +49,29 @@ public class NeighborTests
         Assert.Contains("sound day song on Music", Seen());
     }
 
-    [Fact]
-    public void DraggingOverTheGroundSteersTheCrystalAndTheDwellerFollows()
+    // Whether a footstep sounds within the time given.
+    static bool StepsHeard(float seconds)
     {
-        Start();
-        Steer(new Vector3(2, 0, 0), new Vector3(-4, 0, 4));
-        Engine.Run(6);
-        Assert.InRange(Vector3.Distance(GameObject.Find("Crystal").transform.position, new Vector3(-4, 0, 4)), 0, 0.05f);
-        Assert.InRange(Vector3.Distance(GameObject.Find("Dweller").transform.position, new Vector3(-4, 0, 4)), 1, 2.5f);
+        for (float t = 0; t < seconds; t += 0.1f)
+        {
+            Engine.Run(0.1f);
+            if (Seen().Contains("sound step on")) return true;
+        }
+        return false;
     }
 
     [Fact]
-    public void ClickingAThingOpensItsCardAndItsVerbs()
+    public void ClickingTheGroundSteersTheCrystalAndTheDwellerWalksAfterIt()
     {
         Start();
-        Examine("box");
-        Assert.Contains("text \"an\\nold\\nbox\"", Seen());
-        Next();
-        Assert.Contains("text \"take\"", Seen());
-        Assert.Contains("text \"never mind\"", Seen());
+        Assert.False(StepsHeard(2), "no steps while the dweller stands");
+        Vector2 target = OnScreen(new Vector3(-4, 0, 4));
+        Host.Program.Run(System.FormattableString.Invariant($"click {target.x} {target.y}").Split(' '));
+        Assert.True(StepsHeard(2), "steps while it walks");
+        Engine.Run(4);
+        Assert.InRange(Vector3.Distance(GameObject.Find("Crystal").transform.position, new Vector3(-4, 0, 4)), 0, 0.05f);
+        Assert.InRange(Vector3.Distance(GameObject.Find("Dweller").transform.position, new Vector3(-4, 0, 4)), 1, 2.5f);
+        Assert.False(StepsHeard(2), "no steps once it stands again");
     }
 
     [Fact]
@@ -75,8 +79,16 @@ public class NeighborTests
     {
         Start();
         Examine("box");
-        Next();
+        Assert.Contains("text \"an\\nold\\nbox\"", Seen());
+        // A press over the dweller while the card is up only turns the card to its verbs.
+        Vector3 marker = Marker.main.transform.position;
+        Vector2 dweller = OnScreen(GameObject.Find("Dweller").transform.position);
+        Drag(dweller, dweller, 0);
+        Engine.Run(1);
+        Assert.Equal(marker, Marker.main.transform.position);
         Click("take");
+        Engine.Run(3);
+        Assert.DoesNotContain("text \"you\"", Seen());
         Assert.Equal(new[] { "box" }, AllTheThings.main.dwellerInventory.Select(t => t.name));
         Assert.Null(GameObject.Find("box"));
     }
@@ -143,7 +155,7 @@ public class NeighborTests
         Examine("box");
         Assert.Contains("text \"una\\nvecchia\\nscatola\"", Seen());
         Next();
-        Assert.Contains("text \"prendi\"", Seen());
+        Assert.Contains("text \"lascia stare\"", Seen());
     }
 
     [Fact]

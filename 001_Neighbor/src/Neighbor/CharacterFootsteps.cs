@@ -5,7 +5,8 @@ using UnityEngine;
 namespace Neighbor
 {
 	// Plays a footstep sound from the current collection on each footstep event of the character's
-	// animation; footstep zones switch the collection by name.
+	// animation while its state weighs enough (a walk faded out by standing still sounds none); footstep
+	// zones switch the collection by name.
 	public class CharacterFootsteps : MonoBehaviour
 	{
 		[Serializable]
@@ -18,6 +19,7 @@ namespace Neighbor
 		public FootstepCollection[] collections = new FootstepCollection[0];
 		public AudioSource source;
 		public float volume = 1;
+		public float minAnimationWeightToTrigger = 0.3f;
 
 		protected FootstepCollection current;
 
@@ -33,7 +35,7 @@ namespace Neighbor
 
 		void OnFootstep(AnimationEvent e)
 		{
-			if (enabled && current != null && current.clips.Length > 0)
+			if (enabled && e.animationState.weight >= minAnimationWeightToTrigger && current != null && current.clips.Length > 0)
 			{
 				source.PlayOneShot(current.clips[UnityEngine.Random.Range(0, current.clips.Length)], volume);
 			}
