@@ -62,6 +62,12 @@ public class TalveRiaTests
 
         TurnDial(-9);
         Assert.Equal(1, secondaries_gr.secondaryID);
+
+        // Loaded again, the dial keeps its angle: a touch on the dot that does not turn it steps nothing.
+        SceneManager.LoadScene("TalveRia");
+        Engine.Run(0.5f);
+        TurnDial(0);
+        Assert.Equal(0, secondaries_gr.secondaryID);
     }
 
     [Fact]

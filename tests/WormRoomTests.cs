@@ -61,6 +61,11 @@ public class WormRoomTests
         foreach (string name in atriumPlants.Except(standing))
             Assert.True(!resources.resource[name].loaded && resources.resource[name].thing == null);
         Assert.All(resources.resource.Values.Where(r => r.loaded), r => Assert.NotEmpty(r.user));
+        // A room made while walking has its path and stones too.
+        for (int k = 0; k < 4; k++) TapAhead(12);
+        Room made = garden.room.Skip(6).Select(r => r.GetComponent<Room>()).First(r => r.pathObjectsPopulated);
+        Assert.NotNull(made.transform.Find("path"));
+        Assert.NotNull(made.transform.Find("stone 0"));
     }
 
     [Fact]

@@ -46,6 +46,7 @@ namespace Host
 
             GenerationHandler generation = new GameObject("Generation Handler").AddComponent<GenerationHandler>();
             generation.roomSource = Garden(Assets.Prefab("room"), 10);
+            generation.roomSource.GetComponent<Room>().makeChildObjects = true;
             generation.atrium = atrium;
             generation.plantMaterialSource = Assets.Material("ground");
             generation.terrainHandler = terrainHandler;

@@ -57,6 +57,7 @@ namespace talveria {
 			
 			rotProj.rotToAngle(currentAngle);
 			rotObj.rotAngle(currentAngle);
+			lastSwapAngle = currentAngle;
 
 			ticks = GetComponent<AudioSource>();
 		}
