@@ -122,7 +122,6 @@ namespace StandIn
         public static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
         public static void SetTouch(int finger, float x, float y) { fingers[finger] = new Vector2(x, y); }
         public static void LiftTouch(int finger) { fingers.Remove(finger); }
-        public static void SetScreen(int width, int height) { UnityEngine.Screen.w = width; UnityEngine.Screen.h = height; }
         public static void SetAcceleration(Vector3 value) { acceleration = value; }
     }
 

@@ -224,11 +224,6 @@ namespace StandIn
             invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == (object)owner && i.method == method);
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeTimer i in invokes.ToArray())

@@ -264,11 +264,5 @@ namespace StandIn
             Report(found, name, options);
         }
 
-        internal static void Upwards(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-        {
-            bool found = false;
-            for (Transform t = go.transform; t != null; t = t.parentT) found |= Deliver(t.go, name, value);
-            Report(found, name, options);
-        }
     }
 }

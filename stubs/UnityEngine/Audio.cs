@@ -126,6 +126,5 @@ namespace UnityEngine.Audio
             return true;
         }
 
-        public bool GetFloat(string name, out float value) { return floats.TryGetValue(name, out value); }
     }
 }

@@ -54,7 +54,6 @@ namespace UnityEngine
         public float acceleration { get; set; } = 8;
         public float angularSpeed { get; set; } = 120;
         public float radius { get; set; } = 0.5f;
-        public float stoppingDistance { get; set; }
         public int areaMask { get; set; } = NavMesh.AllAreas;
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;

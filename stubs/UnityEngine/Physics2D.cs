@@ -185,7 +185,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
         public ContactPoint2D[] contacts { get; internal set; }
         public Vector2 relativeVelocity { get; internal set; }
     }
@@ -197,7 +196,6 @@ namespace UnityEngine
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
 
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public class Physics2D

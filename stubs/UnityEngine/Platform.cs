@@ -49,8 +49,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Engine.Print("[open-url] " + url); }
 
-        public static void Quit() { Engine.QuitRequested = true; }
-
         // No renderer: the screenshot is a blank placeholder file.
         public static void CaptureScreenshot(string filename) { File.WriteAllBytes(filename, new byte[0]); }
         public static void CaptureScreenshot(string filename, int superSize) { CaptureScreenshot(filename); }

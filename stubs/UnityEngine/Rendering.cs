@@ -72,7 +72,6 @@ namespace UnityEngine
 
         public Color GetColor(string propertyName) { return props.TryGetValue(propertyName, out object v) ? (Color)v : Color.white; }
         public Texture GetTexture(string propertyName) { return props.TryGetValue(propertyName, out object v) ? (Texture)v : null; }
-        public float GetFloat(string propertyName) { return props.TryGetValue(propertyName, out object v) ? (float)v : 0; }
         public void SetColor(string propertyName, Color color) { props[propertyName] = color; }
         public void SetFloat(string propertyName, float value) { props[propertyName] = value; }
         public void SetTexture(string propertyName, Texture texture) { props[propertyName] = texture; }

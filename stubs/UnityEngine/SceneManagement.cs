@@ -48,18 +48,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
 
         public string name { get { return data?.name; } }
-        public int buildIndex { get { return data != null ? data.buildIndex : -1; } }
-        public bool isLoaded { get { return data != null && data.loaded; } }
-        public bool IsValid() { return data != null; }
 
-        public GameObject[] GetRootGameObjects()
-        {
-            SceneData d = data;
-            return World.LiveObjects().Where(g => g.sceneData == d && g.transform.parentT == null).ToArray();
-        }
-
-        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
         public override bool Equals(object other) { return other is Scene s && s.data == data; }
         public override int GetHashCode() { return data != null ? data.handle : 0; }
     }
@@ -89,7 +78,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex) { LoadScene(Engine.Entry(sceneBuildIndex), LoadSceneMode.Single); }
         public static void LoadScene(string sceneName) { LoadScene(Engine.Entry(sceneName), LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(Engine.Entry(sceneName), mode); }
 
         static void LoadScene(Engine.SceneEntry entry, LoadSceneMode mode)
         {
@@ -98,7 +86,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Start(Engine.Entry(sceneName), mode); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return Start(Engine.Entry(sceneBuildIndex), mode); }
 
         static AsyncOperation Start(Engine.SceneEntry entry, LoadSceneMode mode)
         {
