@@ -123,9 +123,12 @@ public class FenvaLixTests
     }
 
     [Fact]
-    public void BothThrustersLaunchTheRocketAndAPressFadesOut()
+    public void BothThrustersLaunchTheRocketAndAPressFadesBackToThePosters()
     {
-        ObjectFSM rounds = Start("Rocket");
+        Start("Rocket", fromMenu: true);
+        MenuManager_ma menu = Object.FindObjectOfType<MenuManager_ma>();
+        Key(KeyCode.RightArrow, 5);
+        Key(KeyCode.Return, 6);
         SceneRocket round = Object.FindObjectOfType<SceneRocket>();
         Engine.Run(9);
         Vector2 left = OnScreen(round.handles[0]), right = OnScreen(round.handles[1]);
@@ -147,6 +150,11 @@ public class FenvaLixTests
         Assert.Contains("image Black at (960, 540)", Seen());
         Engine.Run(2);
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, SceneManager.sceneCount);
+        Assert.Null(GameObject.Find("Rounds"));
+        Assert.Same(menu, Object.FindObjectOfType<MenuManager_ma>());
+        Engine.Run(8);
+        Assert.Contains("text \"FenvaLix\"", Seen());
     }
 
     [Fact]
@@ -163,20 +171,5 @@ public class FenvaLixTests
         at = OnScreen(handle);
         Drag(at, at + new Vector2(80, 0), 0.06f);
         Assert.True(handle.body.velocity.x > 1, "thrown at " + handle.body.velocity);
-    }
-
-    [Fact]
-    public void TheEndOfTheLastRoundReturnsToTheMenu()
-    {
-        Start("End", fromMenu: true);
-        MenuManager_ma menu = Object.FindObjectOfType<MenuManager_ma>();
-        Key(KeyCode.RightArrow, 5);
-        Key(KeyCode.Return, 6);
-        Assert.Equal("Main", SceneManager.GetActiveScene().name);
-        Assert.Equal(1, SceneManager.sceneCount);
-        Assert.Null(GameObject.Find("Rounds"));
-        Assert.Same(menu, Object.FindObjectOfType<MenuManager_ma>());
-        Engine.Run(8);
-        Assert.Contains("text \"FenvaLix\"", Seen());
     }
 }

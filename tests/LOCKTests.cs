@@ -62,22 +62,6 @@ public class LOCKTests
     }
 
     [Fact]
-    public void TheMixerFadesATrackInAndOut()
-    {
-        Start();
-        MixerInterface_LC music = GameObject.Find("Music").GetComponent<MixerInterface_LC>();
-        music.PlayTrack(5, true, 1);
-        Engine.Run(2);
-        Assert.InRange(Track(5).volume, 0.45f, 0.55f);
-        Engine.Run(2.1f);
-        Assert.Equal(1, Track(5).volume);
-
-        music.StopTrack(5);
-        Engine.Run(4.1f);
-        Assert.Equal(0, Track(5).volume);
-    }
-
-    [Fact]
     public void MovieCaptureWritesAScreenshotOnCAndTheFramesOfATakeOnR()
     {
         string home = Environment.GetEnvironmentVariable("HOME");

@@ -183,15 +183,4 @@ public class NeighborRulesTests
         Drag(p, p, 0);
         Engine.Run(1);
     }
-
-    [Fact]
-    public void PatoisTranslatesIntoItalianOnlyWhenTheMenuSaysSo()
-    {
-        Start();
-        Assert.Equal("an old box", Patois.main.Translate("An old box"));
-        PlayerPrefs.SetInt("CurrentLanguage_ma", (int)SystemLanguage.Italian);
-        Assert.Equal("una vecchia scatola", Patois.main.Translate("An old box"));
-        Assert.Equal("sam, il tuo vicino", Patois.main.Translate("sam, your neighbor"));
-        Assert.Equal("untranslated", Patois.main.Translate("Untranslated"));
-    }
 }

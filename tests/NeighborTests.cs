@@ -112,9 +112,12 @@ public class NeighborTests
         Assert.Equal(CraterSam.State.Here, sam.state);
         Assert.InRange(Vector3.Distance(sam.transform.position, sam.herePosition.position), 0, 1);
         Engine.Run(90);
-        Assert.Equal(CraterSam.State.Away, sam.state);
-        Engine.Run(90);
-        Assert.Equal(CraterSam.State.Away, sam.state);
+        // Gone, he stays away for the next hours.
+        for (int second = 0; second < 90; second += 10)
+        {
+            Assert.Equal(CraterSam.State.Away, sam.state);
+            Engine.Run(10);
+        }
     }
 
     [Fact]

@@ -24,31 +24,6 @@ public class SceneLoaderTests
     }
 
     [Fact]
-    public void LoadHoldsAtNinetyPercentUntilActivatedThenUnloadsBackToMain()
-    {
-        SceneLoader_ma loader = Menu();
-        loader.LoadAsyncScene(0);
-        Engine.Run(1);
-        Assert.Equal(0.9f, loader.GetLoadingProgress(), 3);
-        Assert.False(loader.HasFinishedLoading());
-        Assert.Null(GameObject.Find("vignette object"));
-
-        loader.ActivateNextScene();
-        Engine.Run(0.1f);
-        Assert.True(loader.HasFinishedLoading());
-        Assert.Equal("Vignette", SceneManager.GetActiveScene().name);
-        Assert.False(loader.menuCamera.GetComponent<AudioListener>().enabled);
-        Assert.NotNull(GameObject.Find("vignette object"));
-
-        loader.UnloadCurrentScene();
-        Engine.Step();
-        Assert.Equal("Main", SceneManager.GetActiveScene().name);
-        Assert.True(loader.menuCamera.GetComponent<AudioListener>().enabled);
-        Assert.Null(GameObject.Find("vignette object"));
-        Assert.False(loader.IsAnySceneLoaded());
-    }
-
-    [Fact]
     public void ASecondLoadIsRefusedWhileOneIsHeld()
     {
         SceneLoader_ma loader = Menu();

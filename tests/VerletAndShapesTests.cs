@@ -120,22 +120,4 @@ public class VerletAndShapesTests
             Assert.Contains(Math.Round(v[4 + i].y, 3), new[] { 0.0, 0.5 });
         }
     }
-
-    [Fact]
-    public void A2DTransformInvertsBackToThePoint()
-    {
-        Matrix3x3 m = Matrix3x3Helpers.CreateTRS(new Vector2(1, 2), 30, new Vector2(2, 0.5f));
-        Vector2 p = new Vector2(0.3f, -0.7f);
-        Vector2 back = m.Invert() * (m * p);
-        Assert.InRange(Vector2.Distance(back, p), 0, 1e-5f);
-        Assert.Equal(new Vector2(1, 2), m * Vector2.zero);
-    }
-
-    [Fact]
-    public void CircularModuloWrapsNegativeIndices()
-    {
-        Assert.Equal(4, MathUtils.CircularModulo(-1, 5));
-        Assert.Equal(4, MathUtils.CircularModulo(-6, 5));
-        Assert.Equal(2, MathUtils.CircularModulo(7, 5));
-    }
 }

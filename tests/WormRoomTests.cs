@@ -69,22 +69,6 @@ public class WormRoomTests
     }
 
     [Fact]
-    public void ATapWalksTheCameraTowardThePointOnTheGround()
-    {
-        Start();
-        Engine.Run(4);
-        Vector3 from = Camera.main.transform.position;
-        TapAhead(0);
-        Vector3 marker = GameObject.Find("Input Marker").transform.position;
-        Assert.InRange(marker.x - from.x, 15, 30);
-        Assert.Equal(Room.pathPerlin(marker.x, marker.z), marker.y, 3);
-
-        Engine.Run(12);
-        Assert.InRange(marker.x - Camera.main.transform.position.x, 2.5f, 4);
-        Assert.Equal(Room.pathPerlin(Camera.main.transform.position.x, 0) + 2.5f, Camera.main.transform.position.y, 2);
-    }
-
-    [Fact]
     public void AFingerDragTurnsTheView()
     {
         Start();

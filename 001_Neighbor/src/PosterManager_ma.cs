@@ -655,8 +655,8 @@ public class PosterManager_ma : MonoBehaviour
             float loadingProgress = sceneLoader.GetLoadingProgress()+0.1f;
 
             bool changedIndex = false;
-            //check if e need to hide  some tiles; the pause tile (0) waits until the vignette is loaded
-            if (backgroundIndex == firstBackgroundIndex || (backgroundIndex > 0 && loadingProgress > (float)backgroundIndex / childCount) || (backgroundIndex == 0 && whiteAlphaTarget == 0.0f))
+            //check if e need to hide  some tiles
+            if (backgroundIndex == firstBackgroundIndex || loadingProgress > (float)backgroundIndex / childCount || (backgroundIndex == 0 && whiteAlphaTarget == 0.0f))
             {
                 Image currentBackgroundTile = posterInfo[selectedPoster].backgroundTilesGroup.transform.GetChild(backgroundIndex).GetComponent<Image>();
                 if (currentBackgroundTile.enabled)

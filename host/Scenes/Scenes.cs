@@ -1,5 +1,4 @@
 // The build's scene list, in build order: "Main" first, then the vignettes in SceneLoader_ma.SceneEnum order.
-// A scene whose builder has not landed yet is registered without one: loading it logs that it is not in the build.
 // The build's Resources folder is registered with them.
 using System;
 using System.IO;
@@ -9,8 +8,6 @@ namespace Host
 {
     public static class Scenes
     {
-        public static readonly string[] Names = { "Main", "FenvaLix", "TalveRia", "LOCK", "Neighbor", "WormRoom" };
-
         public static void Register()
         {
             Assets.ResourcesFolder(Path.Combine(AppContext.BaseDirectory, "001_Neighbor", "Resources"));

@@ -55,10 +55,6 @@ namespace Neighbor
 			{
 				state = CharacterFollowerState.Idling;
 			}
-			else if (manager.applyingFinalRotation)
-			{
-				state = CharacterFollowerState.Turning;
-			}
 		}
 
 		// Walks to the follow distance from the goal, facing it.

@@ -543,7 +543,7 @@ namespace Neighbor
 			// could have been destroyed at this point
 			if (follower == null) return;
 
-			follower.target = stateStack.Peek().followerTarget;
+			follower.target = null;
 		}
 
 		public void ClearMobility()

@@ -2,17 +2,13 @@ using System;
 
 namespace Neighbor
 {
-	// A gesture of a character: an optional in-clip, a main clip played once or looped, an optional
-	// out-clip (clip names in its Animation), and how its weight blends in and out.
+	// A gesture of a character: a main clip (a clip name in its Animation) played once, and how long its
+	// weight takes to blend in and out.
 	[Serializable]
 	public class Gesture
 	{
 		public string name;
-		public string inClip;
 		public string mainClip;
-		public string outClip;
-		public bool loop;
-		public GestureBlendMode blendMode = GestureBlendMode.Auto;
 		public float blendTime = 0.3f;
 
 		[NonSerialized]

@@ -27,7 +27,7 @@ namespace VectorShapes
         }
 
         /// <summary>
-        /// Drops all vertices and triangles; trimExcess also gives back the lists' memory.
+        /// Drops all vertices and triangles; the lists keep their memory (the one caller never trims).
         /// </summary>
         public void Clear(bool trimExcess)
         {
@@ -42,15 +42,6 @@ namespace VectorShapes
                 submesh.Clear();
             }
             currentSubmesh = 0;
-            if (trimExcess)
-            {
-                positions.TrimExcess();
-                colors.TrimExcess();
-                uvs.TrimExcess();
-                data.TrimExcess();
-                previousPositions.TrimExcess();
-                nextPositions.TrimExcess();
-            }
         }
 
         public void AddVert(Vector3 position, Color color, Vector2 uv)
