@@ -128,7 +128,7 @@ namespace StandIn
     // The assets a scene file would point at: prefabs, data files as TextAssets, blank clips, sprites and textures.
     public static class Assets
     {
-        static readonly SceneData AssetScene = new SceneData { name = "Assets", buildIndex = -1, loaded = false };
+        static readonly SceneData AssetScene = new SceneData { name = "Assets", loaded = false };
 
         // A GameObject that lives as an asset: never started, never found; Instantiate makes live copies.
         public static GameObject Prefab(string name)

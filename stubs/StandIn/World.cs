@@ -14,7 +14,6 @@ namespace StandIn
         static int nextHandle;
         internal readonly int handle = ++nextHandle;
         internal string name;
-        internal int buildIndex;
         internal bool loaded = true;
     }
 
@@ -23,7 +22,7 @@ namespace StandIn
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<SceneData> loadedScenes = new List<SceneData>();
-        internal static SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1 };
+        internal static SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad" };
         internal static SceneData activeScene;
         internal static SceneData building;
         // While above zero (a scene or a copy being put together) Awake and OnEnable wait for the sweep.
@@ -34,7 +33,7 @@ namespace StandIn
             objects.Clear();
             behaviours.Clear();
             loadedScenes.Clear();
-            DontDestroyScene = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1 };
+            DontDestroyScene = new SceneData { name = "DontDestroyOnLoad" };
             activeScene = null;
             building = null;
             suspend = 0;
@@ -44,7 +43,7 @@ namespace StandIn
         {
             if (building == null && activeScene == null)
             {
-                activeScene = new SceneData { name = "Untitled", buildIndex = -1 };
+                activeScene = new SceneData { name = "Untitled" };
                 loadedScenes.Add(activeScene);
             }
             go.sceneData = building ?? activeScene;

@@ -119,7 +119,7 @@ namespace UnityEngine.SceneManagement
         {
             if (mode == LoadSceneMode.Single)
                 foreach (SceneData s in World.loadedScenes.ToList()) Unload(s);
-            SceneData data = new SceneData { name = entry.name, buildIndex = entry.buildIndex };
+            SceneData data = new SceneData { name = entry.name };
             World.loadedScenes.Add(data);
             if (mode == LoadSceneMode.Single || World.activeScene == null) World.activeScene = data;
             World.building = data;
