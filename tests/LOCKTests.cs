@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -85,27 +86,59 @@ public class LOCKTests
         }
     }
 
-    // The garden music calls have no caller in this tree: they are made here on a mixer with garden tracks
-    // 20-22, whose ids below 20 hold no track.
-    [Fact]
-    public void GardenMusicStartsItsMasterAndMelodyTracksOnAMixerWithGaps()
+    // A mixer whose given ids hold a track and the other ids none, its interface and the given part, all
+    // set up before they wake, as a scene file would.
+    static T Rig<T>(int count, int[] ids, int trackAdd = 5) where T : Component
     {
         Engine.Reset(13);
-        GameObject rig = new GameObject("Garden Music");
+        GameObject rig = new GameObject("Music");
         rig.SetActive(false);
         MusicMixer_LC mixer = rig.AddComponent<MusicMixer_LC>();
-        mixer.mTracks = new AudioSource[23];
-        foreach (int id in new[] { 20, 21, 22 })
+        mixer.mTracks = new AudioSource[count];
+        foreach (int id in ids)
         {
             mixer.mTracks[id] = new GameObject("Music Track " + id).AddComponent<AudioSource>();
-            mixer.mTracks[id].clip = Assets.Clip("garden " + id, 96);
+            mixer.mTracks[id].clip = Assets.Clip("track " + id, 96);
             mixer.mTracks[id].playOnAwake = false;
         }
         MixerInterface_LC music = rig.AddComponent<MixerInterface_LC>();
         music.mixer = mixer;
-        gardenMusic_LC garden = rig.AddComponent<gardenMusic_LC>();
+        music.trackAdd = trackAdd;
+        T part = rig.AddComponent<T>();
         rig.SetActive(true);
         Engine.Step();
+        return part;
+    }
+
+    [Fact]
+    public void PausingTheJourneySilencesItsMusicAndResumingBringsItBack()
+    {
+        Start();
+        MixerInterface_LC music = UnityEngine.Object.FindObjectOfType<MixerInterface_LC>();
+        Engine.Run(4);
+        float playing = Track(0).volume;
+        Assert.True(playing > 0.5f);
+        music.PauseGame(true);
+        Engine.Run(5);
+        Assert.Equal(0, Track(0).volume);
+        music.PauseGame(false);
+        Engine.Run(5);
+        Assert.Equal(playing, Track(0).volume);
+
+        MixerInterface_LC unwired = new GameObject("No Mixer").AddComponent<MixerInterface_LC>();
+        unwired.PauseGame(true);
+        unwired.PauseGame(false);
+    }
+
+    // The garden and arousal music have no caller in this tree: they are made here on mixers whose
+    // lower ids hold no track.
+    [Fact]
+    public void GardenMusicStartsItsMasterAndMelodyTracksOnAMixerWithGaps()
+    {
+        gardenMusic_LC garden = Rig<gardenMusic_LC>(23, new[] { 20, 21, 22 }, trackAdd: 22);
+        MusicMixer_LC mixer = garden.GetComponent<MusicMixer_LC>();
+        MusicGUI_LC panel = garden.gameObject.AddComponent<MusicGUI_LC>();
+        panel.mixer = mixer;
 
         garden.GardenMusic(true, true);
         Engine.Run(2);
@@ -113,6 +146,31 @@ public class LOCKTests
         Assert.True(Track(21).isPlaying);
         Assert.InRange(Track(21).volume, 0.4f, 0.6f);
         Assert.False(Track(22).isPlaying);
-        music.SetVolume(23, 1);
+        garden.GetComponent<MixerInterface_LC>().SetVolume(23, 1);
+
+        panel.GeneralMessage();
+        Engine.Step();
+        Assert.Contains("label \"|20\"", Seen());
+
+        // The flower track is the one set in the scene.
+        garden.GetComponent<MixerInterface_LC>().InitMusic(true);
+        Engine.Run(1);
+        Assert.True(Track(22).isPlaying);
+    }
+
+    // Three touches a second hold the arousal at 0.2, between the steps 0.1 and 0.3: the first layer stays
+    // at half volume.
+    [Fact]
+    public void ArousalBetweenTwoStepsHoldsItsLayerAtTheRemappedVolume()
+    {
+        arousalMixer_LC arousal = Rig<arousalMixer_LC>(14, Enumerable.Range(0, 14).ToArray());
+        MusicMixer_LC mixer = arousal.GetComponent<MusicMixer_LC>();
+        arousal.enabled = true;
+        for (int second = 0; second < 4; second++)
+        {
+            for (int touch = 0; touch < 3; touch++) arousal.TouchBud();
+            Engine.Run(1);
+            if (second > 0) Assert.Equal(0.5f, mixer.volumes[1], 3);
+        }
     }
 }

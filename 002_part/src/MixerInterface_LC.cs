@@ -12,7 +12,7 @@ public class MixerInterface_LC : MonoBehaviour {
 	private float[] onVolumes;
 
 	
-	public MixerInterface_LC() {
+	void Awake() {
 		firstFlowerTrack = trackAdd;
 	}
 
@@ -64,7 +64,7 @@ public class MixerInterface_LC : MonoBehaviour {
 
 	public void StopAll() {
 		if (!mixer) Debug.Log("StopAll didn't have a mixer");
-		for (int i=0;i<mixer.mTracks.Length;i++) SetVolume(i, 0);
+		if (mixer) for (int i=0;i<mixer.mTracks.Length;i++) SetVolume(i, 0);
 	}
 
 	public int MusicTime() {
@@ -93,12 +93,12 @@ public class MixerInterface_LC : MonoBehaviour {
 	}
 	
 	public void StoreVolumes() {
-		onVolumes = new float[mixer.volumes.Length];
-		for (int i=1;i<onVolumes.Length;i++) onVolumes[i] = mixer.volumes[i];
+		onVolumes = new float[mixer ? mixer.volumes.Length : 0];
+		for (int i=0;i<onVolumes.Length;i++) onVolumes[i] = mixer.volumes[i];
 	}
 	
 	public void RestoreVolumes() {
-		for (int i=1;i<onVolumes.Length;i++) SetVolume(i, onVolumes[i]);
+		for (int i=0;i<onVolumes.Length;i++) SetVolume(i, onVolumes[i]);
 	}
 
 	public void PauseGame(bool on) {

@@ -86,6 +86,7 @@ public class MusicGUI_LC : MonoBehaviour {
 					}
 				}
 			}
+			else trackID++;
 		}
 	}
 }

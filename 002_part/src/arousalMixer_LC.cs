@@ -101,7 +101,8 @@ public class arousalMixer_LC : MonoBehaviour {
 			mixerS.SetVolume(firstID + state, v);
 		}
 		int step = 1;
-		if (modArousal < nextStep) step = -1;
+		if (modArousal < currentStep) step = -1;
+		else if (modArousal < nextStep) step = 0;
 		ChangeState(step);
 	}
 	
