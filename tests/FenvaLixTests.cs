@@ -99,9 +99,24 @@ public class FenvaLixTests
             }
         Assert.False(round.strings[1].enabled);
 
+        bool twoFingers = false;
         for (int second = 0; second < 10 && rounds.currentState.name == "Strings"; second++)
         {
             CordHandle ball = round.strings.Select(s => s.handle).LastOrDefault(h => h != null && !h.GetComponent<Rigidbody2D>().isKinematic);
+            if (ball != null && !twoFingers)
+            {
+                // Two fingers on the same ball, then both lifted: nothing holds it any more.
+                Vector2 at = OnScreen(ball);
+                Devices.SetTouch(0, at.x, at.y);
+                Engine.Step();
+                Devices.SetTouch(1, at.x, at.y);
+                Engine.Step();
+                Devices.LiftTouch(0);
+                Devices.LiftTouch(1);
+                Engine.Run(0.1f);
+                Assert.Empty(Object.FindObjectsOfType<RelativeJoint2D>());
+                twoFingers = true;
+            }
             if (ball != null && Time.timeScale == 1)
                 Drag(OnScreen(ball), OnScreen(ball) + (ball == round.strings[0].handle ? new Vector2(0, 300) : new Vector2(300, 0)), 0.1f);
             Engine.Run(1);

@@ -39,7 +39,15 @@ public class MenuTests
         Start();
         Assert.Contains("text \"Anthology\"", Seen());
 
-        Key(KeyCode.RightArrow, 5);
+        // The play button fades in over the frames, as the texts do.
+        Key(KeyCode.RightArrow, 0);
+        bool fading = false;
+        for (int frame = 0; frame < 250; frame++)
+        {
+            fading |= System.Text.RegularExpressions.Regex.IsMatch(Seen(), @"image PlayButton\(Clone\) sprite play at \(\d+, \d+\) alpha 0\.");
+            Engine.Step();
+        }
+        Assert.True(fading);
         Assert.Contains("text \"FenvaLix\"", Seen());
         Assert.Contains("text \"1/5\"", Seen());
 

@@ -110,7 +110,7 @@ public class NeighborTests
         CraterSam sam = Object.FindObjectOfType<CraterSam>();
         Engine.Run(280);
         Assert.Equal(CraterSam.State.Here, sam.state);
-        Assert.InRange(Vector3.Distance(sam.transform.position, sam.herePosition.position), 0, 1);
+        Assert.InRange(Vector3.Distance(sam.transform.position, sam.herePosition.position), 0, 0.001f);
         Engine.Run(90);
         // Gone, he stays away for the next hours.
         for (int second = 0; second < 90; second += 10)

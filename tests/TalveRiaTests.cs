@@ -119,18 +119,30 @@ public class TalveRiaTests
         first.transform.SetParent(rig.transform);
         new GameObject("second").AddComponent<Projector>().transform.SetParent(rig.transform);
         multipleProjectorSwitch flick = rig.AddComponent<multipleProjectorSwitch>();
-        flick.picsToShuffle = new[] { Assets.Texture("a", 4, 4), Assets.Texture("b", 4, 4) };
+        flick.picsToShuffle = new[] { Assets.Texture("a", 4, 4), Assets.Texture("b", 4, 4), Assets.Texture("c", 4, 4) };
         flick.speedMove = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
         Engine.Step();
 
-        for (int x = 0; x <= 1500; x += 150)
+        void Flick()
         {
-            Devices.SetMouse(x, 500);
-            Engine.Step();
+            for (int x = 0; x <= 1500; x += 150)
+            {
+                Devices.SetMouse(x, 500);
+                Engine.Step();
+            }
+            Engine.Run(2);
         }
-        Engine.Run(2);
+        Flick();
         Material second = rig.transform.GetChild(1).GetComponent<Projector>().material;
         Assert.Equal("b", second.GetTexture("_ShadowTex").name);
         Assert.Equal(Color.white, second.GetColor("_Color"));
+
+        // Three pictures on two projectors: after a full round the next picture still goes to the hidden one.
+        Flick();
+        Flick();
+        Flick();
+        Material firstShown = rig.transform.GetChild(0).GetComponent<Projector>().material;
+        Assert.Equal("b", firstShown.GetTexture("_ShadowTex").name);
+        Assert.Equal(Color.white, firstShown.GetColor("_Color"));
     }
 }

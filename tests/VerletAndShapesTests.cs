@@ -119,5 +119,13 @@ public class VerletAndShapesTests
             Assert.InRange(Math.Abs(v[4 + i].x), halfWidth - 0.002f, halfWidth + 0.002f);
             Assert.Contains(Math.Round(v[4 + i].y, 3), new[] { 0.0, 0.5 });
         }
+
+        // A second shape joins the first in the one mesh.
+        Shape second = new Shape { capType = StrokeCapType.Cut };
+        second.AddPoint(new Vector3(0.5f, 0, 0), 20);
+        second.AddPoint(new Vector3(0.5f, 0.5f, 0), 20);
+        shapes.shapes.Add(second);
+        Engine.Step();
+        Assert.Equal(12, mesh.vertexCount);
     }
 }

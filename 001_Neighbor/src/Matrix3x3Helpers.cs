@@ -8,9 +8,9 @@ public static class Matrix3x3Helpers
         float sin = Mathf.Sin(rotation * Mathf.Deg2Rad);
         return new Matrix3x3 {
             m00 = scale.x * cos,
-                m01 = scale.x * -sin,
+                m01 = scale.y * -sin,
                     m02 = translation.x,
-            m10 = scale.y * sin,
+            m10 = scale.x * sin,
                 m11 = scale.y * cos,
                     m12 = translation.y,
             m20 = 0f, m21 = 0f, m22 = 1f

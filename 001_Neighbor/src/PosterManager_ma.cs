@@ -444,6 +444,8 @@ public class PosterManager_ma : MonoBehaviour
 
                 if (!fadeIn && imgAlpha <= 0.0f || fadeIn && imgAlpha >= 1.0f)
                     imgTxt = null;
+
+                yield return null;
             }
         }
 

@@ -1,6 +1,6 @@
 /*
- * Keeps one dynamic mesh on this object in step with a list of shapes. It rebuilds a shape in
- * LateUpdate when the shape reports a change, and rebuilds every shape each frame outside play
+ * Keeps one dynamic mesh on this object in step with a list of shapes. It rebuilds them all in
+ * LateUpdate when one shape reports a change, and rebuilds every shape each frame outside play
  * mode. Each shape's control points are copied into VertexInfo records, padded with a neighbour at
  * each end and sampled along Bézier curves. A stroke generator then walks those samples four at a
  * time and emits quads into submesh 1, while fill belongs to submesh 0, matching the material
@@ -105,7 +105,7 @@ public class ShapeRenderer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reused across frames and cleared before each shape's geometry is appended.
+	/// Reused across frames and cleared before the shapes' geometry is appended.
 	/// </summary>
 	private VertexHelper vertexHelper = new VertexHelper();
 
@@ -141,16 +141,20 @@ public class ShapeRenderer : MonoBehaviour
 			UpdateMaterials();
 		}
 
+		// Outside play mode the change flag is ignored and every shape is rebuilt each frame; in
+		// play mode a change to one shape rebuilds them all, since they share the one mesh.
+		bool regenerate = shapes.Exists(shape => shape.hasChanged) || !Application.isPlaying;
+		if(regenerate)
+		{
+			vertexHelper.Clear(false);
+		}
 		for(int i = 0; i < shapes.Count; i++)
 		{
-			// Outside play mode the change flag is ignored and every shape is rebuilt each frame.
-			bool regenerate = shapes[i].hasChanged || !Application.isPlaying;
 			if(regenerate)
 			{
 				// Tangents are refreshed first because ReadVertexInfo copies them into the vertex
 				// records.
 				shapes[i].UpdateTangents();
-				vertexHelper.Clear(false);
 				if(shapes[i].drawFill)
 				{
 					GenerateFillMesh(transform, shapes[i], vertexHelper, 0, cam.transform.forward, cam);
@@ -197,11 +201,14 @@ public class ShapeRenderer : MonoBehaviour
 					GenerateStrokeMesh(strokeMeshGenerator, transform, shapes[i], vertexHelper, 1, useShader, cam);
 				}
 
-				// Writes the accumulated vertices into the mesh, then clears the change flag so
-				// the shape is skipped next frame in play mode.
-				vertexHelper.FillMesh(mesh);
+				// Clears the change flag, so in play mode the shapes are skipped until one changes.
 				shapes[i].ResetHasChanged();
 			}
+		}
+		// Writes the accumulated vertices of all shapes into the mesh.
+		if(regenerate)
+		{
+			vertexHelper.FillMesh(mesh);
 		}
 	}
 
@@ -405,8 +412,8 @@ public class ShapeRenderer : MonoBehaviour
 		{
 			vertices.Add(GetSingleVertexInfo(vertices, 0, isClosed));
 		}
-		vertices.Insert(0, GetSingleVertexInfo(vertices, -1, isClosed));
-		vertices.Add(GetSingleVertexInfo(vertices, vertices.Count, isClosed));
+		vertices.Insert(0, GetSingleVertexInfo(vertices, isClosed ? -2 : -1, isClosed));
+		vertices.Add(GetSingleVertexInfo(vertices, isClosed ? 2 : vertices.Count, isClosed));
 
 		// The padding points copy the end points' types, so these flags tell whether each end is a
 		// corner.

@@ -54,6 +54,12 @@ namespace UnityEngine
         public static void CaptureScreenshot(string filename, int superSize) { CaptureScreenshot(filename); }
     }
 
+    // The stand-in's device has no gyroscope.
+    public sealed class SystemInfo
+    {
+        public static bool supportsGyroscope { get { return false; } }
+    }
+
     public sealed class Cursor
     {
         public static bool visible { get; set; } = true;

@@ -40,7 +40,7 @@ namespace FenvaLix
         
         public void OnStartGrab(InputHandle handle)
         {
-			if (rb2d.isKinematic || !enabled)
+			if (rb2d.isKinematic || !enabled || isGrabbed)
 				return;
             grabObj = new GameObject();
             grabObjRigidbody = grabObj.AddComponent<Rigidbody2D>();

@@ -99,6 +99,7 @@ namespace FenvaLix
             // Hidden when no source, settings or target was found, or when the source object is
             // inactive in the hierarchy.
             renderer.enabled = ret && source && source.gameObject.activeInHierarchy;
+            if (!shadowTarget) return;
 
             // Written even when the projection failed; shadowPoint then keeps its last projected
             // value.

@@ -49,10 +49,10 @@ namespace IntegrationUtils
             ref Vector3 position, ref Vector3 velocity,
             Vector3 acceleration, float dt)
         {
-            Derivative a = evaluate(ref position, ref velocity, acceleration, 0.0f, new Derivative());
-            Derivative b = evaluate(ref position, ref velocity, acceleration, dt*0.5f, a);
-            Derivative c = evaluate(ref position, ref velocity, acceleration, dt*0.5f, b);
-            Derivative d = evaluate(ref position, ref velocity, acceleration, dt, c);
+            Derivative a = evaluate(position, velocity, acceleration, 0.0f, new Derivative());
+            Derivative b = evaluate(position, velocity, acceleration, dt*0.5f, a);
+            Derivative c = evaluate(position, velocity, acceleration, dt*0.5f, b);
+            Derivative d = evaluate(position, velocity, acceleration, dt, c);
 
             Vector3 dxdt = 1.0f/6.0f * (a.positionDerivative + 2.0f*(b.positionDerivative + c.positionDerivative) + d.positionDerivative);
             Vector3 dvdt = 1.0f/6.0f * (a.velocityDerivative + 2.0f*(b.velocityDerivative + c.velocityDerivative) + d.velocityDerivative);
@@ -62,7 +62,7 @@ namespace IntegrationUtils
         }
 
         static Derivative evaluate(
-            ref Vector3 position, ref Vector3 velocity,
+            Vector3 position, Vector3 velocity,
             Vector3 acceleration, float dt, Derivative derivative)
         {
             position = position + derivative.positionDerivative * dt;

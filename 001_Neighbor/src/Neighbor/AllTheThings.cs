@@ -286,7 +286,7 @@ namespace Neighbor
 			// The collider must exist before ThingHotspot is added below, because AddComponent
 			// runs the hotspot's Awake at once, and Awake is where it records the collider's
 			// initial size.
-			if (go.GetComponent<SphereCollider> () == null) {
+			if (go.GetComponent<Collider> () == null) {
 				SphereCollider sc = go.AddComponent<SphereCollider> ();
 				sc.radius = 0.1f;
 			}

@@ -92,7 +92,7 @@ namespace Neighbor
 		public bool holdPosition 
 		{
 			get { return stayAtTarget; }
-			set { if (stayAtTarget) ClearMove(); }
+			set { if (stayAtTarget && !value) ClearMove(); stayAtTarget = value; }
 		}
 
 		public void Awake()
@@ -172,7 +172,7 @@ namespace Neighbor
 				agentTransform.position = Vector3.MoveTowards(agentTransform.position, targetPosition, Time.deltaTime * linearSpeed);
 
 				distance = Vector3.Distance(agentTransform.position, targetPosition);
-				if (distance < minDistance)
+				if (distance == 0)
 				{
 					applyingFinalPosition = false;
 

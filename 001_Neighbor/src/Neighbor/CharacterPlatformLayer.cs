@@ -228,12 +228,15 @@ namespace Neighbor
 			idleState.layer = layer+1;				
 			
 			// setup masks
+			if (!animationsInstalled)
 			foreach (Transform transform in mixingTransforms)
 			{
 				idleState.AddMixingTransform(transform);
 				walkState.AddMixingTransform(transform);
 				runState.AddMixingTransform(transform);
 			}
+
+			animationsInstalled = true;
 		}
 
 		protected void UninstallAnimations()

@@ -223,8 +223,10 @@ public class CraterEnvironment : MonoBehaviour {
 	public void OnShadowsChanged() {
 		shadowCameraDay.targetTexture = null;
 		shadowCameraNight.targetTexture = null;
-		if (shadowMapRender != null)
+		if (shadowMapRender != null) {
 			shadowMapRender.Release();
+			Destroy(shadowMapRender);
+		}
 		
 		switch (GraphicsManager.main.shadows) {
 		case GraphicsManager.Shadows.None:
@@ -270,7 +272,7 @@ public class CraterEnvironment : MonoBehaviour {
 	public void SkipAFewHours() {
 		// Figure out a random skip time
 		float hours = UnityEngine.Random.Range(2f, 6f);
-		time += 1 / hours;
+		time += hours / 24;
 	}
 }
 

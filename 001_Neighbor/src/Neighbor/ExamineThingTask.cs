@@ -16,7 +16,7 @@ namespace Neighbor
             }
 
             string type = args[0].Split(':')[0];
-            string name = args[0].Split(':')[1];
+            string name = args[0].Substring(args[0].IndexOf(':') + 1);
             bool shouldShuffle = true;
             if (args.Count == 2 && args[1] == "NoShuffle")
             {

@@ -132,8 +132,8 @@ namespace Neighbor
 				GUI.DrawTexture(
 				new Rect(cursorX - cursorHotpointOffset.x, 
 				         NeighborCamera.main.pixelHeight - cursorY - cursorHotpointOffset.y, 
-				         cursorTexture.width, 
-				         cursorTexture.height),
+				         currentCursor.width, 
+				         currentCursor.height),
 				         currentCursor);
 			}
 		}

@@ -54,6 +54,7 @@ namespace Neighbor
 
 				if (String.IsNullOrEmpty(line))
 				{
+					index++;
 					continue;
 				}
 

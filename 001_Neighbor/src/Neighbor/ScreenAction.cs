@@ -187,10 +187,16 @@ namespace Neighbor
                 updateColor = false;
             }
 
-            trigger.max.x = aspect;
-            trigger.min.x = -aspect;
+            if (trigger != null)
+            {
+                trigger.max.x = aspect;
+                trigger.min.x = -aspect;
+            }
 
-            aspectTransform.localScale = new Vector3(aspect, 1, 1);
+            if (aspectTransform != null)
+            {
+                aspectTransform.localScale = new Vector3(aspect, 1, 1);
+            }
 
             hadFocusLastFrame = haveFocus;
         }

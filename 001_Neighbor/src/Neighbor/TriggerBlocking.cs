@@ -15,6 +15,7 @@ namespace Neighbor
             if (other.tag == "Player" && GameStateManager.main.interact && !coolingDown)
             {
                 BlockingManager.main.QueueScript(blockingScript.text);
+                StartCoolDown();
             }
         }
 

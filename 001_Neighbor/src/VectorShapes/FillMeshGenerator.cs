@@ -44,7 +44,7 @@ namespace VectorShapes
 		public void DrawPoints(VertexHelper vertexHelper, VertexInfo p1, VertexInfo p2, VertexInfo p3, VertexInfo p4)
 		{
 			//ignore line if two points lie on top of each other
-			if((p2.position - p3.position).sqrMagnitude < Mathf.Epsilon * Mathf.Epsilon)
+			if((p2.position - p3.position).sqrMagnitude < Mathf.Epsilon)
 			{
 				return;
 			}

@@ -283,10 +283,10 @@ namespace VectorShapes {
 					pointOutTangents[pointInTangents.Count - 1] = Vector3.zero;
 				}
 				if(pointTypes[0] == ShapePointType.Smooth) {
-					// The first point's in tangent is a third of the vector from point 1's
-					// in-handle position to point 0, and its out tangent is cleared.
-					pointInTangents[0] = (pointPositions[0] - (pointPositions[1] + pointInTangents[1])) * 0.33f;
-					pointOutTangents[0] = Vector3.zero;
+					// The first point's out tangent is a third of the vector from it to point 1's
+					// in-handle position, and its in tangent is cleared.
+					pointOutTangents[0] = (pointPositions[1] + pointInTangents[1] - pointPositions[0]) * 0.33f;
+					pointInTangents[0] = Vector3.zero;
 				}
 			}
 		}

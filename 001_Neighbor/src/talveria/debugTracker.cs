@@ -22,6 +22,7 @@ namespace talveria {
 
 		void Start () {
 		
+			Input.gyro.enabled = SystemInfo.supportsGyroscope;
 			if (Input.gyro.enabled) {
 				gyroTest.text = "gyroscope detected";	
 			}else{

@@ -96,7 +96,7 @@ namespace talveria
             mats[((currentpic) % mats.Length)].SetColor("_Color", Color.black);
                 mats[((currentpic + 1) % mats.Length)].SetColor("_Color", Color.white);
             
-            currentpic = (currentpic + 1) % picsToShuffle.Length;
+            currentpic++;
             switching = false;
             while (Quaternion.Angle(transform.rotation, iniRot) > 1f)
             {

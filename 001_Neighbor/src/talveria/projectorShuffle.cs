@@ -33,6 +33,7 @@ namespace talveria
             baseLookat = transform.position + transform.forward;
             up = transform.up;
 
+            Input.gyro.enabled = SystemInfo.supportsGyroscope;
             if (!Input.gyro.enabled)
             {
                 gyro = false;

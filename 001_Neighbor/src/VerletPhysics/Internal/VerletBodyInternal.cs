@@ -111,6 +111,7 @@ namespace VerletPhysics.Internal
         public void SetRotation(float rot)
         {
             rotation = rot;
+            prevRotation = rot;
             SetTransformChanged();
         }
 

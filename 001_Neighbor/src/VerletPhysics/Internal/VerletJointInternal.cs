@@ -141,8 +141,9 @@ namespace VerletPhysics.Internal
             Vector3 fromAtoConA = wca - wa;
             float sqrDist = fromAtoConA.magnitude;
             float springComp = (targetDistance - sqrDist) * springForce;
-            float damping = Mathf.Abs(sqrDist - lastSpringExt) / deltaTime * springDamper;
+            float damping = (lastSpringExt - sqrDist) / deltaTime * springDamper;
             lastSpringExt = sqrDist;
+            if (sqrDist == 0f) return Vector2.zero;
 
             return (fromAtoConA / sqrDist) * -Mathf.Min(0f, springComp + damping);
         }
