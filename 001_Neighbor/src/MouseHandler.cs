@@ -117,7 +117,7 @@ public class MouseHandler : MonoBehaviour {
 
 		if (clicking && looking) {
 			float deltaX = 0, deltaY = 0;
-			if (Input.touchCount == 1) {
+			if (Input.touchCount <= 1) {
 				deltaX = horizontalLookGain * Input.mousePosition.x / Screen.width - inputStartX;
 				deltaY = verticalLookGain * Input.mousePosition.y / Screen.height - inputStartY;
 			}

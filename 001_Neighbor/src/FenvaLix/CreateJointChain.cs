@@ -24,7 +24,7 @@ namespace FenvaLix
 
             for (int i = 0; i < elementCount; i++)
             {
-                float frac = Mathf.InverseLerp(0, elementCount + 1, i);
+                float frac = Mathf.InverseLerp(0, elementCount + 1, i + 1);
                 var spawnPos = Vector3.Lerp(element.transform.position, endElement.transform.position, frac);
 
                 spawnPos += Vector3.down * distBetween;

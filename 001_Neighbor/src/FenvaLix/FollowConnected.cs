@@ -50,7 +50,7 @@ namespace FenvaLix
 	                offset = Vector3.down * (joint as VerletDistanceJoint).maxDistance;
 	            }
 
-	            transform.position = (Vector3)joint.worldConnectedAnchor - transform.InverseTransformVector((Vector3)joint.anchor) + offset;
+	            transform.position = (Vector3)joint.worldConnectedAnchor - transform.TransformVector((Vector3)joint.anchor) + offset;
 	        }
 		}
 	}

@@ -35,6 +35,7 @@ namespace Neighbor
             while (timePassed < duration)
             {
                 timePassed += Time.deltaTime;
+                alpha = 1 - timePassed / duration;
                 yield return null;
             }
             alpha = 0;

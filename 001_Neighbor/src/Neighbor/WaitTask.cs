@@ -24,6 +24,10 @@ namespace Neighbor
             {
                 useTimeout = true;
             }
+            else
+            {
+                BlockingManager.main.LogError("timeout must be a number: " + raw);
+            }
                 
         }
 

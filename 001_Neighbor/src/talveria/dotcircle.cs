@@ -15,7 +15,7 @@ namespace talveria {
 		bool wasVisible = true;
 	
 		void Start () {
-			mat = GetComponent<MeshRenderer>().sharedMaterial;
+			mat = GetComponent<MeshRenderer>().material;
 			// Only the tint's alpha changes later; its RGB stays as read here.
 			baseCol = mat.GetColor("_TintColor");
 		}

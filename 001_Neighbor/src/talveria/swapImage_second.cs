@@ -21,7 +21,7 @@ public class swapImage_second : MonoBehaviour
 
 	public void swap(Texture2D targetTex)
 	{
-		StartCoroutine(swapPic(targetTex));
+		if (canSwap) StartCoroutine(swapPic(targetTex));
 		projMat.SetTexture("_ShadowTex", targetTex);
 	}
 
