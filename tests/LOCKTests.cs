@@ -130,13 +130,14 @@ public class LOCKTests
         unwired.PauseGame(false);
     }
 
-    // The garden and arousal music have no caller in this tree: they are made here on mixers whose
-    // lower ids hold no track.
+    // The garden and arousal music have no caller in this tree: they are made here on their own mixers, the
+    // garden's with no track below id 20.
     [Fact]
     public void GardenMusicStartsItsMasterAndMelodyTracksOnAMixerWithGaps()
     {
         gardenMusic_LC garden = Rig<gardenMusic_LC>(23, new[] { 20, 21, 22 }, trackAdd: 22);
         MusicMixer_LC mixer = garden.GetComponent<MusicMixer_LC>();
+        MixerInterface_LC music = garden.GetComponent<MixerInterface_LC>();
         MusicGUI_LC panel = garden.gameObject.AddComponent<MusicGUI_LC>();
         panel.mixer = mixer;
 
@@ -146,14 +147,14 @@ public class LOCKTests
         Assert.True(Track(21).isPlaying);
         Assert.InRange(Track(21).volume, 0.4f, 0.6f);
         Assert.False(Track(22).isPlaying);
-        garden.GetComponent<MixerInterface_LC>().SetVolume(23, 1);
+        music.SetVolume(23, 1);
 
         panel.GeneralMessage();
         Engine.Step();
         Assert.Contains("label \"|20\"", Seen());
 
         // The flower track is the one set in the scene.
-        garden.GetComponent<MixerInterface_LC>().InitMusic(true);
+        music.InitMusic(true);
         Engine.Run(1);
         Assert.True(Track(22).isPlaying);
     }
