@@ -104,7 +104,7 @@ namespace Host
             menu.quality = Quality_ma.HIGH;
             menu.posterManager = posters;
             menu.sceneLoader = loader;
-            menu.translations = Assets.Text(Path.Combine(AppContext.BaseDirectory, "001_Neighbor", "data", "strings_ma.tsv"));
+            menu.translations = Assets.Text(Path.Combine(AppContext.BaseDirectory, "data", "strings_ma.tsv"));
             menu.unlockInfo = new UnlockInfo_ma[5];
             for (int i = 0; i < menu.unlockInfo.Length; i++)
                 menu.unlockInfo[i] = new UnlockInfo_ma { vignetteId = (VignetteIdEnum)i };

@@ -19,7 +19,7 @@ namespace Host
 {
     public static class NeighborScene
     {
-        static string Data(string file) { return Path.Combine(AppContext.BaseDirectory, "001_Neighbor", "data", file); }
+        static string Data(string file) { return Path.Combine(AppContext.BaseDirectory, "data", file); }
 
         public static void Build()
         {

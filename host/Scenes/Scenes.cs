@@ -10,7 +10,7 @@ namespace Host
     {
         public static void Register()
         {
-            Assets.ResourcesFolder(Path.Combine(AppContext.BaseDirectory, "001_Neighbor", "Resources"));
+            Assets.ResourcesFolder(Path.Combine(AppContext.BaseDirectory, "Resources"));
             Engine.RegisterScene("Main", MainScene.Build);
             Engine.RegisterScene("FenvaLix", FenvaLixScene.Build);
             Engine.RegisterScene("TalveRia", TalveRiaScene.Build);

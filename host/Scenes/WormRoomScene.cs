@@ -3,7 +3,7 @@
 // with its plant prefab, the atrium (a room with its doors and ground, the portal cover named "door 1" and
 // the "atrium paver"), the room prefab and the generation handler. Rooms run along +x, door 0 at their
 // west end and door 1 at their east end, on ground that can be walked to (layer 8). Textures come from the
-// blank placeholders under 001_Neighbor/Resources (the build's Resources folder).
+// blank placeholders under Resources (the build's Resources folder).
 using StandIn;
 using UnityEngine;
 using static Host.Kit;
