@@ -980,7 +980,7 @@ public class PosterManager_ma : MonoBehaviour
 
         for (int i = 0; i < posterTiles.Length; i++) {
             if (posterTiles [i].enabled) {
-                int tileSize = (int) Mathf.Min ((float) posterTiles [i].tileSize.x, (float) posterTiles [i].tileSize.y);
+                int tileSize = (int) Mathf.Min (posterTiles [i].tileSize.x, posterTiles [i].tileSize.y);
 
                 if (tileSize >= 8) {
                     availableTilesArray [0].Add (posterTiles [i]);
@@ -1168,8 +1168,8 @@ public class PosterManager_ma : MonoBehaviour
             int repositionAttempt = 0;
             for (; repositionAttempt < repositionAttempts; repositionAttempt++)
             {
-                int possibleX = UnityEngine.Random.Range(0, (int)((float)(matrixSize.x) - imageBoundings.width + 1));
-                int possibleY = UnityEngine.Random.Range(0, (int)((float)(matrixSize.y) - imageBoundings.height + 1));
+                int possibleX = UnityEngine.Random.Range(0, (int)(matrixSize.x - imageBoundings.width + 1));
+                int possibleY = UnityEngine.Random.Range(0, (int)(matrixSize.y - imageBoundings.height + 1));
 
                 //make width and height coordinates always pair
                 possibleX = possibleX % 2 == 1 ? possibleX - 1 : possibleX;
@@ -1180,11 +1180,11 @@ public class PosterManager_ma : MonoBehaviour
                 {
                     possibleX = imageTile.fixedPosition.x > 0.0f ?
                         (int)(imageTile.fixedPosition.x) : 
-                        (int)((float)(matrixSize.x) + imageTile.fixedPosition.x);
+                        (int)(matrixSize.x + imageTile.fixedPosition.x);
 
                     possibleY = imageTile.fixedPosition.y > 0.0f ?
                         (int)(imageTile.fixedPosition.y) :
-                        (int)((float)(matrixSize.y) + imageTile.fixedPosition.y);
+                        (int)(matrixSize.y + imageTile.fixedPosition.y);
                 }
 
                 imageBoundings.x = possibleX;
@@ -1203,8 +1203,8 @@ public class PosterManager_ma : MonoBehaviour
                     currentTile.sprite = imageTile.texture;
                     currentTile.name = imageTile.name;
                     
-                    imageSize.x = tileUnitSize.x * (float)imageTile.tileSize.x;
-                    imageSize.y = tileUnitSize.y * (float)imageTile.tileSize.y;
+                    imageSize.x = tileUnitSize.x * imageTile.tileSize.x;
+                    imageSize.y = tileUnitSize.y * imageTile.tileSize.y;
                     currentTile.rectTransform.sizeDelta = imageSize;
 
                     imagePosition.x = imageSize.x * 0.5f + tileUnitSize.x * possibleX;
@@ -1337,7 +1337,7 @@ public class PosterManager_ma : MonoBehaviour
         currentText.text = textValue;
 
         //current font is to big bigger for mobile screen, scale it for all text
-        currentText.fontSize = (int)((float)titlePrefab.fontSize * fontScaleFactor);
+        currentText.fontSize = (int)(titlePrefab.fontSize * fontScaleFactor);
 
         UpdateTextMatrix(
             ref tileMatrix,
@@ -1386,7 +1386,7 @@ public class PosterManager_ma : MonoBehaviour
         currentText.text = textValue;
 
         //scale author font size
-        currentText.fontSize = (int)((float)authorPrefab.fontSize * fontScaleFactor);
+        currentText.fontSize = (int)(authorPrefab.fontSize * fontScaleFactor);
 
         UpdateTextMatrix(ref tileMatrix, ref textBoundings, currentText.rectTransform.sizeDelta.x, currentText.rectTransform.sizeDelta.y, authorPosition);
 
@@ -1453,11 +1453,11 @@ public class PosterManager_ma : MonoBehaviour
         //scale description font size
         if (currentId == VignetteIdEnum.Credits)
         {
-            currentText.fontSize = (int)((float)creditsPrefab.fontSize * fontScaleFactor);
+            currentText.fontSize = (int)(creditsPrefab.fontSize * fontScaleFactor);
             UpdateTextMatrix(ref tileMatrix, ref textBoundings, currentText.preferredWidth, currentText.preferredHeight, appCreditsPosition);
         }
         else {
-            currentText.fontSize = (int)((float)descriptionPrefab.fontSize * fontScaleFactor);
+            currentText.fontSize = (int)(descriptionPrefab.fontSize * fontScaleFactor);
             UpdateTextMatrix(ref tileMatrix, ref textBoundings, currentText.preferredWidth, currentText.preferredHeight, descPosition);
         }
 
@@ -1504,7 +1504,7 @@ public class PosterManager_ma : MonoBehaviour
                 textValue += " " + date.ToString("MMMM", CultureInfo.CreateSpecificCulture("en-US")) + " " + day + (((day%10) == 1 && day!=11) ? "st" : (day % 10) == 2 && day != 12 ? "nd" : (day % 10) == 3 && day != 13 ? "rd" : "th");
             }
 
-            currentText.fontSize = (int)((float)authorPrefab.fontSize * fontScaleFactor);
+            currentText.fontSize = (int)(authorPrefab.fontSize * fontScaleFactor);
             currentText.text = textValue;
             UpdateTextMatrix(ref tileMatrix, ref textBoundings, currentText.rectTransform.sizeDelta.x, currentText.rectTransform.sizeDelta.y, comingSoonPosition);
         }
@@ -1594,7 +1594,7 @@ public class PosterManager_ma : MonoBehaviour
             currentText.text = string.Empty + posterInfo[vignetteIndex].vignetteInfoId + "/5";
 
             //scale page number font size
-            currentText.fontSize = (int)((float)pageNumberPrefab.fontSize * fontScaleFactor);
+            currentText.fontSize = (int)(pageNumberPrefab.fontSize * fontScaleFactor);
 
             UpdateTextMatrix(ref tileMatrix, ref textBoundings, currentText.rectTransform.sizeDelta.x, currentText.rectTransform.sizeDelta.y, pageNumberPosition);
         }

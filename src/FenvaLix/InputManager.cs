@@ -55,9 +55,9 @@ namespace FenvaLix
         private void OnDrawGizmosSelected()
         {
             Gizmos.matrix = transform.localToWorldMatrix;
-            float heigth = Game.mainCamera.orthographicSize;
+            float height = Game.mainCamera.orthographicSize;
             float width = Game.mainCamera.orthographicSize * Game.mainCamera.aspect;
-            Rect rect = new Rect(-width, -heigth, width * 2, heigth * 2);
+            Rect rect = new Rect(-width, -height, width * 2, height * 2);
             DebugExtension.DrawRect(rect, Color.white * 0.9f);
         }
 

@@ -44,7 +44,7 @@ namespace Neighbor
 
 		private AudioSource AddSource(AudioClip clip)
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.outputAudioMixerGroup = mixerGroup;
 			audioSource.clip = clip;
 			audioSource.loop = true;
@@ -55,7 +55,7 @@ namespace Neighbor
 
 		private void Update()
 		{
-			float num;
+			float fadeRate;
 			if (!ending)
 			{
 				switch (CraterEnvironment.main.timeOfDay)
@@ -76,16 +76,16 @@ namespace Neighbor
 					nightAmbienceTarget = 0.5f;
 					break;
 				}
-				num = fadeSpeed * CraterEnvironment.main.planetSpeed * 0.2f * ((!IntroTitle.main.introRunning) ? 1f : introTitleFadeSpeedFactor);
+				fadeRate = fadeSpeed * CraterEnvironment.main.planetSpeed * 0.2f * (IntroTitle.main.introRunning ? introTitleFadeSpeedFactor : 1f);
 			}
 			else
 			{
-				dayWindTarget = (nightWindTarget = (nightAmbienceTarget = 0f));
-				num = fadeSpeed;
+				dayWindTarget = nightWindTarget = nightAmbienceTarget = 0f;
+				fadeRate = fadeSpeed;
 			}
-			dayWindSource.volume = Mathf.MoveTowards(dayWindSource.volume, dayWindTarget * baseVolume, Time.deltaTime * num);
-			nightWindSource.volume = Mathf.MoveTowards(nightWindSource.volume, nightWindTarget * baseVolume, Time.deltaTime * num);
-			nightAmbienceSource.volume = Mathf.MoveTowards(nightAmbienceSource.volume, nightAmbienceTarget * baseVolume, Time.deltaTime * num);
+			dayWindSource.volume = Mathf.MoveTowards(dayWindSource.volume, dayWindTarget * baseVolume, Time.deltaTime * fadeRate);
+			nightWindSource.volume = Mathf.MoveTowards(nightWindSource.volume, nightWindTarget * baseVolume, Time.deltaTime * fadeRate);
+			nightAmbienceSource.volume = Mathf.MoveTowards(nightAmbienceSource.volume, nightAmbienceTarget * baseVolume, Time.deltaTime * fadeRate);
 		}
 
 		public void End()

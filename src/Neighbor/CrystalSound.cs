@@ -26,18 +26,17 @@ namespace Neighbor
 		private void Awake()
 		{
 			main = this;
-			src = base.gameObject.GetComponent<AudioSource>();
+			src = GetComponent<AudioSource>();
 			src.clip = hum;
 			src.loop = true;
-			src.volume = (targetVolume = 0f);
+			src.volume = targetVolume = 0f;
 			crystal = GetComponent<CraterCrystal>();
 		}
 
 		private void Update()
 		{
-			float value = Mathf.Clamp01(crystal.positionVelocity.sqrMagnitude / 20f);
-			targetVolume = value;
-			targetPitch = value / 2f + 0.5f;
+			targetVolume = Mathf.Clamp01(crystal.positionVelocity.sqrMagnitude / 20f);
+			targetPitch = targetVolume / 2f + 0.5f;
 			src.volume = Mathf.MoveTowards(src.volume, targetVolume * baseVolume, Time.deltaTime * fadeSpeed);
 			src.pitch = Mathf.MoveTowards(src.pitch, targetPitch, Time.deltaTime * pitchSpeed);
 		}

@@ -15,6 +15,6 @@ namespace Neighbor
 			return Shuffle(list).Take(count).ToList();
 		}
 
-		static float fv<T>(T x) { return  UnityEngine.Random.value; }
+		static float RandomKey<T>(T x) { return  UnityEngine.Random.value; }
 	}
 }

@@ -46,7 +46,7 @@ namespace Neighbor
 		{
 			if (externalTarget == null)
 			{
-				target = base.transform;
+				target = transform;
 			}
 			else
 			{
@@ -76,8 +76,8 @@ namespace Neighbor
 			}
 			if (volumeTracksListenerDistance)
 			{
-				float magnitude = (listener.position - target.position).magnitude;
-				float t = 1f - Mathf.InverseLerp(minDistance, maxDistance, magnitude);
+				float distance = (listener.position - target.position).magnitude;
+				float t = 1f - Mathf.InverseLerp(minDistance, maxDistance, distance);
 				calculatedVolume = Mathf.Lerp(minSpatializedVolume, 1f, t);
 			}
 			if (!calculateOnly)
@@ -101,9 +101,9 @@ namespace Neighbor
 				return;
 			}
 			Gizmos.color = Color.white;
-			Gizmos.DrawWireSphere(base.transform.position, minDistance);
+			Gizmos.DrawWireSphere(transform.position, minDistance);
 			Gizmos.color = new Color(0.5f, 0.5f, 0.5f);
-			Gizmos.DrawWireSphere(base.transform.position, maxDistance);
+			Gizmos.DrawWireSphere(transform.position, maxDistance);
 		}
 	}
 }

@@ -75,8 +75,8 @@ namespace Neighbor
         public virtual void Awake()
         {
             // Support whole branches of gameObjects w/ this ScreenAction component
-            renderers = base.GetComponentsInChildren<Renderer>(true);
-            trigger = base.GetComponent<ScreenTrigger>();
+            renderers = GetComponentsInChildren<Renderer>(true);
+            trigger = GetComponent<ScreenTrigger>();
 
             aspectTransform = transform.Find("Aspect");
 

@@ -8,7 +8,7 @@ namespace Neighbor
 
 		public override float GetDistance(Vector3 p)
 		{
-			Plane plane = new Plane(base.transform.forward, base.transform.position);
+			Plane plane = new Plane(transform.forward, transform.position);
 			return Mathf.Abs(plane.GetDistanceToPoint(p));
 		}
 	}

@@ -12,13 +12,13 @@ namespace Neighbor
 		private void OnDrawGizmosSelected()
 		{
 			Spatialized2DSound spatialized2DSound = GetComponent<Spatialized2DSound>();
-			if (spatialized2DSound == null && base.transform.parent != null)
+			if (spatialized2DSound == null && transform.parent != null)
 			{
-				spatialized2DSound = base.transform.parent.GetComponent<Spatialized2DSound>();
+				spatialized2DSound = transform.parent.GetComponent<Spatialized2DSound>();
 			}
 			if (spatialized2DSound == null)
 			{
-				Debug.Log("Sound source shape without an attached or parent Spatialized2DSound: " + base.gameObject.name);
+				Debug.Log("Sound source shape without an attached or parent Spatialized2DSound: " + gameObject.name);
 			}
 			else
 			{

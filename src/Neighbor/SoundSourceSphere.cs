@@ -8,7 +8,7 @@ namespace Neighbor
 
 		public override float GetDistance(Vector3 p)
 		{
-			return Mathf.Max(Vector3.Distance(p, base.transform.position) - radius, 0f);
+			return Mathf.Max(Vector3.Distance(p, transform.position) - radius, 0f);
 		}
 	}
 }

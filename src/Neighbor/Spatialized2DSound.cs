@@ -73,23 +73,22 @@ namespace Neighbor
 		private void Update()
 		{
 			listenerPosition = listener.position;
-			soundPosition = base.transform.position;
-			float num = Vector3.Distance(listenerPosition, soundPosition);
+			soundPosition = transform.position;
+			float distance = Vector3.Distance(listenerPosition, soundPosition);
 			if (soundSourceShapes.Length > 0)
 			{
-				num = float.PositiveInfinity;
-				SoundSourceShape[] array = soundSourceShapes;
-				foreach (SoundSourceShape soundSourceShape in array)
+				distance = float.PositiveInfinity;
+				foreach (SoundSourceShape soundSourceShape in soundSourceShapes)
 				{
-					float distance = soundSourceShape.GetDistance(listenerPosition);
-					if (distance < num)
+					float shapeDistance = soundSourceShape.GetDistance(listenerPosition);
+					if (shapeDistance < distance)
 					{
-						num = distance;
+						distance = shapeDistance;
 						soundPosition = soundSourceShape.transform.position;
 					}
 				}
 			}
-			normalizedDistance = 1f - Mathf.InverseLerp(minDistance, maxDistance, num);
+			normalizedDistance = 1f - Mathf.InverseLerp(minDistance, maxDistance, distance);
 			if (falloffCurve == FalloffCurve.Exponential)
 			{
 				normalizedDistance *= normalizedDistance;
@@ -106,16 +105,16 @@ namespace Neighbor
 			calculatedVolume = Mathf.Lerp(minVolume, maxVolume, normalizedDistance) * volumeFactor;
 			if (panBehavior != PanBehavior.None)
 			{
-				float x = NeighborCamera.main.WorldToViewportPoint(soundPosition).x;
-				float x2 = NeighborCamera.main.WorldToViewportPoint(listenerPosition).x;
-				float num2 = x - x2;
+				float soundX = NeighborCamera.main.WorldToViewportPoint(soundPosition).x;
+				float listenerX = NeighborCamera.main.WorldToViewportPoint(listenerPosition).x;
+				float offsetX = soundX - listenerX;
 				if (panBehavior == PanBehavior.AlwaysPan)
 				{
-					calculatedPan = num2 * panWidth;
+					calculatedPan = offsetX * panWidth;
 				}
 				else if (panBehavior == PanBehavior.NarrowPanningWhenClose)
 				{
-					calculatedPan = num2 * panWidth * normalizedDistance;
+					calculatedPan = offsetX * panWidth * normalizedDistance;
 				}
 			}
 			if (!calculateOnly)
@@ -129,8 +128,7 @@ namespace Neighbor
 		{
 			if (GetComponentsInChildren<SoundSourceShape>().Length > 0)
 			{
-				SoundSourcePlane[] componentsInChildren = GetComponentsInChildren<SoundSourcePlane>();
-				foreach (SoundSourcePlane soundSourcePlane in componentsInChildren)
+				foreach (SoundSourcePlane soundSourcePlane in GetComponentsInChildren<SoundSourcePlane>())
 				{
 					Gizmos.color = Color.white;
 					Gizmos.DrawLine(soundSourcePlane.transform.position - soundSourcePlane.transform.right * soundSourcePlane.gizmoLineRadius, soundSourcePlane.transform.position + soundSourcePlane.transform.right * soundSourcePlane.gizmoLineRadius);
@@ -144,8 +142,7 @@ namespace Neighbor
 						Gizmos.DrawLine(soundSourcePlane.transform.position - soundSourcePlane.transform.forward * minDistance - soundSourcePlane.transform.right * soundSourcePlane.gizmoLineRadius, soundSourcePlane.transform.position - soundSourcePlane.transform.forward * minDistance + soundSourcePlane.transform.right * soundSourcePlane.gizmoLineRadius);
 					}
 				}
-				SoundSourceSphere[] componentsInChildren2 = GetComponentsInChildren<SoundSourceSphere>();
-				foreach (SoundSourceSphere soundSourceSphere in componentsInChildren2)
+				foreach (SoundSourceSphere soundSourceSphere in GetComponentsInChildren<SoundSourceSphere>())
 				{
 					Gizmos.color = Color.white;
 					Gizmos.DrawWireSphere(soundSourceSphere.transform.position, soundSourceSphere.radius);
@@ -160,11 +157,11 @@ namespace Neighbor
 				return;
 			}
 			Gizmos.color = Color.white;
-			Gizmos.DrawWireSphere(base.transform.position, maxDistance);
+			Gizmos.DrawWireSphere(transform.position, maxDistance);
 			if (minDistance > 0f)
 			{
 				Gizmos.color = new Color(0.5f, 0.5f, 0.5f);
-				Gizmos.DrawWireSphere(base.transform.position, minDistance);
+				Gizmos.DrawWireSphere(transform.position, minDistance);
 			}
 		}
 

@@ -54,9 +54,9 @@ namespace VerletPhysics.Internal
 
         public override void CalculateRelaxationOffsets()
         {
-            Vector2 wConAlocalAns = worldConnectedAnchor;
-            Vector2 conAlocalAns = thisBody.InverseTransformPoint(wConAlocalAns);
-            Vector2 o = conAlocalAns - anchor;
+            Vector2 worldConnected = worldConnectedAnchor;
+            Vector2 localConnected = thisBody.InverseTransformPoint(worldConnected);
+            Vector2 o = localConnected - anchor;
 
             switch(minMaxMode)
             {
@@ -77,8 +77,8 @@ namespace VerletPhysics.Internal
                     break;
             }
 
-            Vector2 aWconLocalAns = thisBody.TransformPoint(o);
-            Vector2 ofs = -(aWconLocalAns - wConAlocalAns);
+            Vector2 constrainedWorld = thisBody.TransformPoint(o);
+            Vector2 ofs = -(constrainedWorld - worldConnected);
             this.AddOffsetsEqually(ofs);
         }
 
@@ -107,9 +107,8 @@ namespace VerletPhysics.Internal
 
         public float GetSliderPosition()
         {
-            Vector2 wConAlocalAns = worldConnectedAnchor;
-            Vector2 conAlocalAns = thisBody.InverseTransformPoint(wConAlocalAns);
-            Vector2 l = conAlocalAns - anchor;
+            Vector2 localConnected = thisBody.InverseTransformPoint(worldConnectedAnchor);
+            Vector2 l = localConnected - anchor;
             return l.y;
         }
 
@@ -136,16 +135,14 @@ namespace VerletPhysics.Internal
 
         protected override Vector2 GetJointForce(float deltaTime)
         {
-            Vector3 wca = worldConnectedAnchor;
-            Vector3 wa = worldAnchor;
-            Vector3 fromAtoConA = wca - wa;
-            float sqrDist = fromAtoConA.magnitude;
-            float springComp = (targetDistance - sqrDist) * springForce;
-            float damping = (lastSpringExt - sqrDist) / deltaTime * springDamper;
-            lastSpringExt = sqrDist;
-            if (sqrDist == 0f) return Vector2.zero;
+            Vector3 anchorToConnected = worldConnectedAnchor - worldAnchor;
+            float distance = anchorToConnected.magnitude;
+            float springComp = (targetDistance - distance) * springForce;
+            float damping = (lastSpringExt - distance) / deltaTime * springDamper;
+            lastSpringExt = distance;
+            if (distance == 0f) return Vector2.zero;
 
-            return (fromAtoConA / sqrDist) * -Mathf.Min(0f, springComp + damping);
+            return (anchorToConnected / distance) * -Mathf.Min(0f, springComp + damping);
         }
     }
 }
