@@ -11,7 +11,7 @@ public class MovieCapture : MonoBehaviour {
 	private int frameRate = 60;
 
 	public bool recording = false;
-	private int startRecoring = 0;
+	private int startRecording = 0;
 	private int take = 0;
 	private int count = 1;
 
@@ -35,16 +35,16 @@ public class MovieCapture : MonoBehaviour {
 		 		PlayerPrefs.SetInt("take", take);
 		 	}
 		 }
-		 if(recording == true && startRecoring == 0) startRecoring = 1;
-		 if(recording == false && startRecoring == 2){
-		 	startRecoring = 0;
+		 if(recording == true && startRecording == 0) startRecording = 1;
+		 if(recording == false && startRecording == 2){
+		 	startRecording = 0;
 		 	Time.captureFramerate = 0;
 		 }
-		 if(startRecoring == 1){
+		 if(startRecording == 1){
 		 	Time.captureFramerate = frameRate;
 		 	realFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/" + folderName + PlayerPrefs.GetInt("take");
 		 	System.IO.Directory.CreateDirectory(realFolder);
-		 	startRecoring = 2;
+		 	startRecording = 2;
 		 }
 
 		 if(recording == true){

@@ -64,10 +64,10 @@ public class MusicMixer_LC : MonoBehaviour {
 	public void BaseTimer() {
 		baseTime += timeStep;
 		if (baseTime >= baseLength) baseTime = 0;
-		int timetest = baseTime / syncPart;
-		if (timetest != syncTime) {	
+		int newSyncTime = baseTime / syncPart;
+		if (newSyncTime != syncTime) {	
 			SyncBeat();
-			syncTime = timetest;
+			syncTime = newSyncTime;
 		}
  	}
 	

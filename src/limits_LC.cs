@@ -29,19 +29,19 @@ public class limits_LC : MonoBehaviour {
 		}
 	}	
 	
-	public virtual void FadeScreen ( int shpereID,   float stillAngle  ){
+	public virtual void FadeScreen ( int sphereID,   float stillAngle  ){
 
 		float delta = Mathf.Max(0, Mathf.Abs(stillAngle) - 720);
 
-		if (shpereID != oldSphereID) {
-			if (shpereID < 6){
+		if (sphereID != oldSphereID) {
+			if (sphereID < 6){
 				fadeScreenR.material.color = earthFadeColor;
 			} else {
 				fadeScreenR.material.color = heavenFadeColor;
 			}
 
 			fadeScreenR.material.color = fadeScreenR.material.color.With( a: 0 );
-			oldSphereID = shpereID;
+			oldSphereID = sphereID;
 		}
 			
 		fadeScreenR.enabled = true;

@@ -25,9 +25,9 @@ public class musicPulse_LC : MonoBehaviour {
 
 	public void MusicTime() {
 		musicTime = mixerS.BaseTime();
-		int timetest = (int)(musicTime / timeChunk);		// must be an int to count
-		if (timetest != beat) {						// rolls over
-			beat = timetest;	
+		int newBeat = (int)(musicTime / timeChunk);		// must be an int to count
+		if (newBeat != beat) {						// rolls over
+			beat = newBeat;	
 	    }
 	}
 	
