@@ -125,8 +125,8 @@ namespace Neighbor {
 
         public void UpdateHere() {
             {
-                Vector3 foreward = GeometryUtils.Orthogonal((CraterDweller.main.transform.position - transform.position).normalized);
-                float deltaAngle = Vector3.Angle(foreward, transform.forward);
+                Vector3 forward = GeometryUtils.Orthogonal((CraterDweller.main.transform.position - transform.position).normalized);
+                float deltaAngle = Vector3.Angle(forward, transform.forward);
                 if(deltaAngle > turnDeltaAngle) {
                     manager.TurnTo(CraterDweller.main.transform.position);
                     state = State.Turning;
