@@ -109,7 +109,7 @@ public class GenerationHandler : MonoBehaviour {
             }
             else
             {
-                thisRoom = (GameObject)Instantiate(roomSource, this.transform.position, this.transform.rotation);
+                thisRoom = Instantiate(roomSource, this.transform.position, this.transform.rotation);
                 SceneManager.MoveGameObjectToScene(thisRoom, this.gameObject.scene);
                 thisRoom.GetComponent<Room>().index = i;
                 thisRoom.GetComponent<Room>().makeChildObjects = true;
@@ -187,7 +187,7 @@ public class GenerationHandler : MonoBehaviour {
 	{
 		for(int i=0; i< count;i++)
 		{
-			GameObject thisRoom = (GameObject)Instantiate(roomSource, this.transform.position, this.transform.rotation);
+			GameObject thisRoom = Instantiate(roomSource, this.transform.position, this.transform.rotation);
 			SceneManager.MoveGameObjectToScene(thisRoom, this.gameObject.scene);
 			thisRoom.GetComponent<Room>().generationHandler = this;
 			thisRoom.GetComponent<Room>().stoneMaterial = stoneMaterial;

@@ -130,7 +130,7 @@ public class ResourceHandler : MonoBehaviour {
 		makeTestData();
 		
 		Vector3 position0 = new Vector3(0, 0, 0);
-		GameObject plant0 = (GameObject)Instantiate(plantSource, position0, Quaternion.identity);
+		GameObject plant0 = Instantiate(plantSource, position0, Quaternion.identity);
 		plant0.name = "test plant test test test test";
 		string randomTypeName = "groundcover 1";
 		request(randomTypeName, plant0);
@@ -155,7 +155,7 @@ public class ResourceHandler : MonoBehaviour {
 	
 	void makePlant(float x, Texture2D texture) {
 		Vector3 position = new Vector3(x, 0, 0);
-		GameObject plant = (GameObject)Instantiate(plantSource, position, Quaternion.identity);
+		GameObject plant = Instantiate(plantSource, position, Quaternion.identity);
 		plant.name = "test plant test test test test";
 		foreach (Transform partTransform in plant.transform) {
 			partTransform.gameObject.GetComponent<Renderer>().material = plantMaterial;

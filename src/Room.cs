@@ -121,7 +121,7 @@ public class Room : MonoBehaviour
 			{
 				Vector3 position = Vector3.Lerp(entry.position, exit.position, Random.value) + across * Random.Range(-5f, 5f);
 				position.y = pathPerlin(position.x, position.z);
-				GameObject plant = (GameObject)Instantiate(resourceHandler.plantSource, position, Quaternion.Euler(0, Random.Range(0f, 360f), 0));
+				GameObject plant = Instantiate(resourceHandler.plantSource, position, Quaternion.Euler(0, Random.Range(0f, 360f), 0));
 				plant.name = textureName;
 				plant.transform.parent = transform;
 				plant.transform.localScale = Vector3.one * Random.Range(data.minScale, data.maxScale);

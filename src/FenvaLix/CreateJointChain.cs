@@ -29,7 +29,7 @@ namespace FenvaLix
 
                 spawnPos += Vector3.down * distBetween;
 
-                var newElement = Instantiate(element.gameObject, spawnPos, Quaternion.identity) as GameObject;
+                var newElement = Instantiate(element.gameObject, spawnPos, Quaternion.identity);
                 newElement.transform.parent = transform;
                 newElement.transform.SetSiblingIndex(prevElement.transform.GetSiblingIndex() + 1);
                 newElement.GetComponent<VerletPhysics.VerletDistanceJoint>().connectedBody = prevElement;

@@ -91,7 +91,7 @@ namespace FenvaLix {
 
 		GameObject CreateBall(GameObject prefab, Vector3 pos) {
 			objectCreateCount++;
-			GameObject obj = Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+			GameObject obj = Instantiate(prefab, pos, Quaternion.identity);
 			obj.transform.parent = transform;
 			obj.GetComponentInChildren<Rigidbody2D>().velocity = Vector3.zero;
 			obj.GetComponentInChildren<Rigidbody2D>().angularVelocity = UnityEngine.Random.Range(-100, 100);

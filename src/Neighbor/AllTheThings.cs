@@ -269,7 +269,7 @@ namespace Neighbor
 			// Snaps the position to the ground point from CraterPositioner.PointOnGround; rotation
 			// is always identity.
 			RaycastHit hit = CraterPositioner.PointOnGround (position);
-			GameObject go = (GameObject)GameObject.Instantiate (GetPrefab(thing.prefabName), hit.point, Quaternion.identity);
+			GameObject go = GameObject.Instantiate (GetPrefab(thing.prefabName), hit.point, Quaternion.identity);
 			SceneManager.MoveGameObjectToScene (go, gameObject.scene);			// instantiate in same scene as all the gubbins
 			// The unique name keeps scene lookups by name unambiguous.
 			go.name = MakeUniqueGameObjectName (thing.name);

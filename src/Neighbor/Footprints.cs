@@ -20,7 +20,7 @@ namespace Neighbor
 			GameObject print;
 			if (prints.Count < footprintsPerBlock)
 			{
-				print = (GameObject)Instantiate(footprintPrefab, position, rotation);
+				print = Instantiate(footprintPrefab, position, rotation);
 				print.transform.parent = transform;
 			}
 			else
