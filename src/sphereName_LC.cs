@@ -24,7 +24,7 @@ public class sphereName_LC : MonoBehaviour {
 			sName = sphereNames[sphereIndex];
 		}
 		
-		turnS.SetInputSpeed(UnityBuiltins.parseFloat(landingDirection));
+		turnS.SetInputSpeed(landingDirection);
 		
 		SetNameRound(sName);
 	}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class trips_LC : MonoBehaviour {
@@ -65,7 +64,7 @@ public class trips_LC : MonoBehaviour {
 	public virtual void  Start (){
 		lastIndex = spheresT.Length - 1;
 
-		furthestDistance = minDistance + (maxDistance - minDistance) * UnityBuiltins.parseFloat(spheresT.Length-1);
+		furthestDistance = minDistance + (maxDistance - minDistance) * (spheresT.Length-1);
 		
 		sphereS.ShowSmallObscure(false);
 		
@@ -154,7 +153,7 @@ public class trips_LC : MonoBehaviour {
 	
 	
 	public virtual void  StopTrip (){
-		landingDirection = UnityBuiltins.parseInt(Mathf.Sign(stepDelta));
+		landingDirection = (int)Mathf.Sign(stepDelta);
 		stepDelta = 0;
 		tripping = false;
 		
@@ -165,7 +164,7 @@ public class trips_LC : MonoBehaviour {
 	}
 	
 	public virtual void  LeaveSphere (){
-		takeoffDirection = UnityBuiltins.parseInt(Mathf.Sign(stepDelta));
+		takeoffDirection = (int)Mathf.Sign(stepDelta);
 		
 		SetTravelTarget(); // push it off the sphere
 		
@@ -205,13 +204,13 @@ public class trips_LC : MonoBehaviour {
 		currentSphere += sphereStep;
 		
 		
-		viewerT.localPosition = viewerT.localPosition.With( z: 0 - ((maxDistance - minDistance) * UnityBuiltins.parseFloat(currentSphere)));
+		viewerT.localPosition = viewerT.localPosition.With( z: 0 - ((maxDistance - minDistance) * currentSphere));
 		
 		if (sphereStep > 0 && thisSphere > 0) spheresT[thisSphere-1].gameObject.SetActive(false);
 		
 		
-		currentMin = minDistance + (maxDistance - minDistance) * UnityBuiltins.parseFloat(currentSphere);
-		currentMax = maxDistance + (maxDistance - minDistance) * UnityBuiltins.parseFloat(currentSphere);
+		currentMin = minDistance + (maxDistance - minDistance) * currentSphere;
+		currentMax = maxDistance + (maxDistance - minDistance) * currentSphere;
 		
 		ActivateCurrentSpheres();
 	}
@@ -257,7 +256,7 @@ public class trips_LC : MonoBehaviour {
 			travelDirection = -1;
 			ArrivedOnSphere ();
 		} else {
-			travelDirection = UnityBuiltins.parseInt(Mathf.Sign(stepDelta));
+			travelDirection = (int)Mathf.Sign(stepDelta);
 			SetTravelTarget ();
 		}
 		

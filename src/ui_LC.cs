@@ -12,7 +12,7 @@ public class ui_LC : MonoBehaviour {
 
 		arrowT.gameObject.SetActive(true);
 		Vector3 angles = arrowT.localEulerAngles;
-		angles.y = Mathf.Abs(Mathf.Clamp((float)landedDirection, -1.0f, 0.0f)) * 180.0f;
+		angles.y = Mathf.Abs(Mathf.Clamp(landedDirection, -1.0f, 0.0f)) * 180.0f;
 		arrowT.localEulerAngles = angles;
 
 	}

@@ -5,12 +5,6 @@ using System.Collections;
 
 namespace UnityScript.Lang
 {
-    public static class UnityBuiltins
-    {
-        public static float parseFloat(int value) { return value; }
-        public static int parseInt(float value) { return (int)value; }
-    }
-
     // UnityScript's untyped growable list.
     public class Array : CollectionBase
     {
