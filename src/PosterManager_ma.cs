@@ -969,7 +969,7 @@ public class PosterManager_ma : MonoBehaviour
     /// </summary>
     private void GenerateLayout(int vignetteIndex) {
         //create arrays of sixe (and final super, medium, small)
-        ArrayList[] availableTilesArray = new ArrayList[(int)(3)];
+        ArrayList[] availableTilesArray = new ArrayList[3];
         availableTilesArray [0] = new ArrayList ();
         availableTilesArray [1] = new ArrayList ();
         availableTilesArray [2] = new ArrayList ();
@@ -1044,7 +1044,7 @@ public class PosterManager_ma : MonoBehaviour
         centerBarPosition.x = (Screen.width - unitsPerPoster.x*tileUnitSize.x)/2;
         textCanvasGroup.transform.localPosition = centerBarPosition;
 
-        availableTilesArray = new ArrayList[(int)(1)];
+        availableTilesArray = new ArrayList[1];
         availableTilesArray [0] = new ArrayList ();
 
         specialTilesList.Clear ();
