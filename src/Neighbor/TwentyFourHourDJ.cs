@@ -110,8 +110,7 @@ namespace Neighbor
 			musicSource.volume = Mathf.MoveTowards(musicSource.volume, targetVolume, Time.deltaTime * fadeSpeed);
 			meditationSource.volume = Mathf.MoveTowards(meditationSource.volume, targetMeditationVolume, Time.deltaTime * fadeSpeed);
 			cutoff = Mathf.MoveTowards(cutoff, targetCutoff, Time.deltaTime * filterSpeed);
-			float value = Mathf.Lerp(2000f, 22000f, cutoff * cutoff);
-			mixer.SetFloat("MasterFilterCutoff", value);
+			mixer.SetFloat("MasterFilterCutoff", Mathf.Lerp(2000f, 22000f, cutoff * cutoff));
 			if (playing)
 			{
 				timeUntilNextTrack = Mathf.MoveTowards(timeUntilNextTrack, 0f, Time.deltaTime);
@@ -181,7 +180,7 @@ namespace Neighbor
 
 		public void PlaySoundCue(string name)
 		{
-			SoundCue soundCue = cues.FirstOrDefault((SoundCue c) => c.name == name);
+			SoundCue soundCue = cues.FirstOrDefault(c => c.name == name);
 			if (soundCue == null)
 			{
 				Debug.LogWarning("No sound cue named '" + name + "'");
