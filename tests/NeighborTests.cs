@@ -49,13 +49,13 @@ public class NeighborTests
         Assert.Contains("sound day song on Music", Seen());
     }
 
-    // Whether a footstep sounds within the time given.
-    static bool StepsHeard(float seconds)
+    // Whether a footstep sounds within the time given (on the ground named, if one is).
+    static bool StepsHeard(float seconds, string ground = "")
     {
         for (float t = 0; t < seconds; t += 0.1f)
         {
             Engine.Run(0.1f);
-            if (Seen().Contains("sound step on")) return true;
+            if (Seen().Contains("sound step on " + ground)) return true;
         }
         return false;
     }
@@ -168,5 +168,15 @@ public class NeighborTests
         Steer(new Vector3(2, 0, 0), new Vector3(-8, 0, -6));
         Engine.Run(8);
         Assert.Contains("text \"welcome\"", Seen());
+    }
+
+    [Fact]
+    public void TheDwellersStepsSoundOnStoneInThePavedZoneAndOnSandOutside()
+    {
+        Start();
+        Steer(new Vector3(2, 0, 0), new Vector3(-8, 0, -6));
+        Assert.True(StepsHeard(8, "stone"), "stone steps in the paved zone");
+        Steer(new Vector3(-8, 0, -6), new Vector3(0, 0, -5));
+        Assert.True(StepsHeard(8, "sand"), "sand steps outside it");
     }
 }

@@ -277,7 +277,10 @@ namespace Host
             walk.AddEvent(new AnimationEvent { functionName = "OnFootstep", time = 0.25f });
             walk.AddEvent(new AnimationEvent { functionName = "OnFootstep", time = 0.75f });
             anim.AddClip(walk, "Walk");
-            anim.AddClip(new AnimationClip { name = "run", length = 0.6f }, "Run");
+            AnimationClip run = new AnimationClip { name = "run", length = 0.6f };
+            run.AddEvent(new AnimationEvent { functionName = "OnFootstep", time = 0.15f });
+            run.AddEvent(new AnimationEvent { functionName = "OnFootstep", time = 0.45f });
+            anim.AddClip(run, "Run");
             go.AddComponent<CharacterAgent>();
             CharacterManager manager = go.AddComponent<CharacterManager>();
             go.AddComponent<CharacterPlatformMovement>().walkSpeed = speed;
